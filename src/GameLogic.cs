@@ -383,16 +383,16 @@ public class GameLogic : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits one scaled second after time is restored, then revives as Wlw and records character
-	/// index 5 as the current and pre-switch character.
+	/// Waits one scaled second after time is restored, then revives as Wlw; the player's character
+	/// is kept as the pre-switch character before index 5 becomes the current one.
 	/// </summary>
 	IEnumerator reborne()
 	{
 		yield return new WaitForSeconds(1f);
 		StartCoroutine(platformManager.GetComponent<PlatformGenerator>().RunnerReborn("Wlw"));
 		GameState.isTrailPlay = true;
-		GameState.iCurrentCharacter = 5;
 		GameState.iCharacterBeforeSwitch = GameState.iCurrentCharacter;
+		GameState.iCurrentCharacter = 5;
 	}
 
 	public void OnRebornPayFailed(string param) {

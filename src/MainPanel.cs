@@ -1001,6 +1001,10 @@ public class MainPanel : UIBasePanel
 		GameState.preloadLevelName = "EndlessScene";
 	}
 	
+	void ShowStartgameParticle() {
+		transform.FindChild("startgame_fx").gameObject.SetActive(true);
+	}
+	
 	public void OnPkRTBtnClick ()
 	{
 		ShowPKUI();

@@ -1362,10 +1362,10 @@ public class PlatformGenerator : MonoBehaviour {
 			
 			if(platformList != null && platformList.Count > 0)
 			{
-				GameObject go = platformList[0];
+				GameObject firstGo = platformList[0];
 				// The texture is reapplied through the first piece, and because the material is
 				// shared this recolors the existing track.
-				StartCoroutine(LoadRoadTexture(go));					
+				StartCoroutine(LoadRoadTexture(firstGo));					
 			}
 			StartCoroutine(ChangeBackground());
 			

@@ -169,6 +169,12 @@ public partial class PreviewWidget : MonoBehaviour {
 		}
 	}
 	
+	void ShortAttackParticle(string fxName, int idx, int characterId){
+		Transform particle = PoolManager.Pools["ParticlePool"].Spawn(fxName);
+		particle.position = character.transform.position;
+		SetLayerRecursively(particle.gameObject, gameObject.layer);
+	}
+	
 	/// <summary>
 	/// Layers do not pass from parent to child, so every descendant is set one by one.
 	/// </summary>

@@ -1,0 +1,4 @@
+public enum ActionState {
+	Idle,
+	Run
+}
