@@ -89,18 +89,12 @@ static class Program
 		return s;
 	}
 
-	// An active object by its path from the top, or by the end of its path ("Main Panel/Button"),
-	// without making a placeholder as GameObject.Find would.
 	static GameObject Lookup(string path, bool say = true)
 	{
-		path = path.TrimStart('/');
-		Transform t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => PathOf(x) == path)
-			?? UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => PathOf(x).EndsWith("/" + path));
-		if (t == null && say) Console.WriteLine("no such object: " + path);
-		return t == null ? null : t.gameObject;
+		GameObject go = EngineLoop.Lookup(path);
+		if (go == null && say) Console.WriteLine("no such object: " + path);
+		return go;
 	}
-
-	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	// The screen: active objects with their label texts and sprite names.
 	static void Show(Transform t, string indent)
