@@ -465,9 +465,8 @@ public class AchievementPanelV2 : UIBasePanel
 						daily.iCollect = 1;
 						daily.SaveAttribute();
 
-						// Only the experience reward is added to the reward panel here; reward2 is
-						// built but not shown.
 						panel.AddData(reward1);
+						panel.AddData(reward2);
 					
 						dict.Add("taskname" + daily.id, daily.desp);
 					}

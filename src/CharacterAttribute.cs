@@ -1,6 +1,6 @@
 /// <summary>
 /// One character, by the main panel's index (GameState.iCurrentCharacter): 0 zzx, 1 feifei,
-/// 2 bobi, 3 xdd, 4 crq, 5 wlw. Its level, unlock state and transformation unlock are kept by
+/// 2 bobi, 3 xdd, 4 crq, 5 wlw. Its level, ownership and transformation unlock are kept by
 /// PlayerConfig; everything that depends on the level is read from the tables at the current level.
 /// </summary>
 public class CharacterAttribute
@@ -33,13 +33,21 @@ public class CharacterAttribute
 
 	public int id;
 	public int curLevel = 1;
-	public bool isLocked = true;
 	public bool isWulingUnLock;
 
 	public CharacterAttribute(int id, int level)
 	{
 		this.id = id;
 		curLevel = level;
+	}
+
+	/// <summary>
+	/// The character's lock is PlayerConfig.bPlayerOwned's flag, read and set under either name.
+	/// </summary>
+	public bool isLocked
+	{
+		get { return !PlayerConfig.bPlayerOwned[id]; }
+		set { PlayerConfig.bPlayerOwned[id] = !value; }
 	}
 
 	public int maxLevel

@@ -29,6 +29,7 @@ public class FlyingItem : MonoBehaviour
         fly = animation["fly"];
         fly.wrapMode = WrapMode.Loop;
         fly.speed = 5.0f;
+        SetBasePosition(transform.position);
     }
     public void SetBasePosition(Vector3 pos)
     {

@@ -25,7 +25,8 @@ public class GachaConfig
 
 	/// <summary>
 	/// type is the draw's kind; the shop's gold-egg draw, 1, is the only one. A pet drawn is one
-	/// the player does not own yet, or any pet (one level up) once he owns them all.
+	/// the player does not own yet or, once he owns them all, one below its top level (the reward
+	/// panel raises it a level); with every pet at the top, the first row is given instead.
 	/// </summary>
 	public static Gacha_Return Gacha(int type, List<int> ownedPets)
 	{
@@ -42,12 +43,18 @@ public class GachaConfig
 		if(r.gacha_type == RewardItemAttribute.DT_REWARD_PET)
 		{
 			List<int> pets = new List<int>();
-			for(int i=0;i<PlayerConfig.pets.Length;i++)
+			foreach(PetAttribute pet in PlayerConfig.pets)
 			{
-				if(!ownedPets.Contains(i))
-					pets.Add(i);
+				if(ownedPets.Count == PlayerConfig.pets.Length ? pet.level < pet.maxLevel : !ownedPets.Contains(pet.id))
+					pets.Add(pet.id);
 			}
-			r.gacha_value = pets.Count > 0 ? pets[Random.Range(0, pets.Count)] : Random.Range(0, PlayerConfig.pets.Length);
+			if(pets.Count > 0)
+				r.gacha_value = pets[Random.Range(0, pets.Count)];
+			else
+			{
+				r.gacha_type = table[0, 1];
+				r.gacha_value = table[0, 2];
+			}
 		}
 		return r;
 	}

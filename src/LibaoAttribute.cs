@@ -69,7 +69,6 @@ public class LibaoAttribute
 		}
 		else if(kind == RewardItemAttribute.DT_REWARD_CHARACTER)
 		{
-			PlayerConfig.bPlayerOwned[amount] = true;
 			PlayerConfig.UnlockCharacter(amount);
 		}
 		else if(kind == RewardItemAttribute.DT_REWARD_PET)

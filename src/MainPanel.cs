@@ -243,6 +243,7 @@ public class MainPanel : UIBasePanel
 		if (LibaoPopupControl.popupFlags[LibaoPopupControl.MAINSCENE_POPUP] != 0) {
 			int iNum = MainSceneUIV2.iEnterMainCount % 2;
 			if (MainSceneUIV2.iEnterMainCount > 1 && iNum == 0 && mainscene.GetCurrentPanelID() != 0) {
+				StartCoroutine(ShowLibao(1f));
 			}
 		}
 	}
@@ -707,6 +708,11 @@ public class MainPanel : UIBasePanel
 			UpdateCharacterUIGroup();
 			
 			SoundManager.PlaySfxCharacterUnlock();
+
+		} else if(id.Contains("115")) {
+
+			LibaoConfig.GetLibao(LibaoAttribute.LIBAO_SUPER).OnLibaoRecieved();
+			UpdateCharacterUIGroup();
 
 		} else if(id.Contains("116")) {
 			

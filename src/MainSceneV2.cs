@@ -32,7 +32,6 @@ public class MainSceneV2 : MonoBehaviour
 	private GameObject mainPanel;
 	private GameObject currentPanel;
 	private int iCurrentPanelID;
-	private int iPrePanelID;
 
 	void Awake()
 	{
@@ -63,12 +62,11 @@ public class MainSceneV2 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides the panel shown now and shows panel id; previous is the panel to go back to, or
-	/// PRE_PANEL for the one shown now (see ShowPrePanel).
+	/// Hides the panel shown now and shows panel id; previous names the panel to go back to (or
+	/// PRE_PANEL), which no panel asks for again.
 	/// </summary>
 	public void ShowPanel(int id, int previous)
 	{
-		iPrePanelID = previous == PRE_PANEL ? iCurrentPanelID : previous;
 		if(currentPanel != null)
 		{
 			currentPanel.SetActive(false);
@@ -81,15 +79,6 @@ public class MainSceneV2 : MonoBehaviour
 		else
 			currentPanel = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("UI/MainsceneV2/" + panelNames[id]));
 		currentPanel.SetActive(true);
-	}
-
-	/// <summary>
-	/// Back to the panel the one shown now was opened from: for the back button of the panels that
-	/// have no script of their own (gacha, wuling, the second menu's pages).
-	/// </summary>
-	public void ShowPrePanel()
-	{
-		ShowPanel(iPrePanelID, PRE_PANEL);
 	}
 
 	public int GetCurrentPanelID()

@@ -43,20 +43,17 @@ public class PetPanelV2 : UIBasePanel
 		UIEventListener.Get(buyInstantBtn.gameObject).onClick = OnButtonClick;
 		
 		InitPetList();
-		
-		// Subscribes on every Start with no matching unsubscribe, so the handler can remain
-		// attached after this panel is gone.
-		GameEventManager.BuyGiftPack += new GameEventManager.GameEventWithInt(BuyLibao);
 	}
 	
 	void OnEnable()
 	{
 		UpdateTopbar();
+		GameEventManager.BuyGiftPack += new GameEventManager.GameEventWithInt(BuyLibao);
 	}
 	
 	void OnDisable()
 	{
-		
+		GameEventManager.BuyGiftPack -= new GameEventManager.GameEventWithInt(BuyLibao);
 	}
 	
 	public void BuyLibao(int index)

@@ -222,6 +222,17 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
+// Centres the scroll view on its object when the object is clicked (the carousel's items).
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = GetComponentInParent<UICenterOnChild>();
+		if (center != null)
+			center.CenterOn(transform);
+	}
+}
+
 public static class NGUITools
 {
 	public static GameObject AddChild(GameObject parent, GameObject prefab)

@@ -31,10 +31,12 @@
 //   script: public arrays and lists empty, public strings "".
 // Scene files and placeholders, as DESIGN.md "No scene or asset files" lays them down (rules 1-4):
 // 1. Application.LoadLevel(name) builds the scene from EngineLoop.ScenesFolder/<name>.txt, one object a
-//    line: `[!]PATH [TAG]: Script(field=value, ...), Other` (`!` = starts inactive; values are numbers,
-//    true/false, enum member names or "text"). A script name that does not resolve is logged as missing.
-//    Resources.Load(path) reads a prefab file EngineLoop.ResourcesFolder/<path>.txt in the same form,
-//    its root written `.`.
+//    line: `[!]PATH [TAG] @x,y,z: Script(field=value, ...), Other` (`!` = starts inactive; `@x,y,z` = local
+//    position; values are numbers, true/false, enum member names or "text"). A script name that does not
+//    resolve is logged as missing. Resources.Load(path) reads a prefab file
+//    EngineLoop.ResourcesFolder/<path>.txt in the same form, its root written `.`; a missing prefab whose
+//    folder holds a `_default.txt` takes the shape of that file (named after the path), as a track piece
+//    of that folder does.
 // 2. GameObject.Find, Transform.Find/FindChild and Resources.Load of something missing give a blank
 //    placeholder, made once and named after the path (GameObject.Find still gives null for an object
 //    that is there but inactive, as the engine does).
@@ -493,7 +495,8 @@ namespace UnityEngine
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			string file = Path.Combine(EngineLoop.ResourcesFolder, path + ".txt");
 			if (!prefab) o = (Object)Activator.CreateInstance(systemTypeInstance, true);
-			else if (File.Exists(file)) o = Engine.Build(File.ReadAllLines(file), new GameObject(name, null, true), file);
+			else if (File.Exists(file) || File.Exists(file = Path.Combine(Path.GetDirectoryName(file), "_default.txt")))
+				o = Engine.Build(File.ReadAllLines(file), new GameObject(name, null, true), file);
 			else o = new GameObject(name, null, true);
 			o.name = name;
 			return loaded[key] = o;
@@ -870,7 +873,7 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.children) SetAsset(t.gameObject, asset);
 		}
 
-		static readonly Regex lineForm = new Regex(@"^(!?)\s*(.*?)\s*(?:\[(.*)\])?\s*(?::\s*(.*))?$");
+		static readonly Regex lineForm = new Regex(@"^(!?)\s*(.*?)\s*(?:\[(.*)\])?\s*(?:@([^:]*?))?\s*(?::\s*(.*))?$");
 		static readonly Regex scriptForm = new Regex(@"\s*([\w.]+)\s*(?:\((.*)\))?\s*$");
 
 		// Builds the objects of a scene or prefab file under `root` (an asset object, which stands for
@@ -886,8 +889,13 @@ namespace UnityEngine
 				GameObject go = m.Groups[2].Value == "." ? root : root.transform.Find(m.Groups[2].Value.TrimStart('/')).gameObject;
 				if (m.Groups[1].Value == "!") go.SetActiveRaw(false);
 				if (m.Groups[3].Success) go.tag = m.Groups[3].Value.Trim();
-				if (!m.Groups[4].Success) continue;
-				foreach (string part in Split(m.Groups[4].Value, ','))
+				if (m.Groups[4].Success)
+				{
+					float[] v = m.Groups[4].Value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+					go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+				}
+				if (!m.Groups[5].Success) continue;
+				foreach (string part in Split(m.Groups[5].Value, ','))
 				{
 					Match s = scriptForm.Match(part);
 					Type type = s.Success ? ScriptType(s.Groups[1].Value) : null;

@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.FilePath = prefsFile;
 		GameData.userId = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		AnyPaySDK.PayToolkit.GetInstance().test_pay = false;
+		MainSceneUIV2.iEnterMainCount = 0;
 		GameData.LoadPlayerInfo();
 	}
 
