@@ -17,12 +17,12 @@ public class CharacterAttribute
 
 	/// <summary>
 	/// Unlock price and kind per character. The RMB prices are the products' (FeiFei 6, CRQ 10,
-	/// WulingWang 28); bobi and xdd cost in gold eggs what the packs charge for them over the
-	/// character sold with them (Zhuangb 18 - CRQ 10, Daimeng 16 - FeiFei 6 yuan), at the shop's
-	/// 68 eggs for 6 yuan. zzx is owned from the start.
+	/// WulingWang 28); bobi costs in gold eggs what the Zhuangb pack charges for it over CRQ
+	/// (18 - 10 yuan, at the shop's 68 eggs for 6 yuan); xdd is the one unlock in lollipops that
+	/// MainPanel.OnUnlockBtnClick handles, at the price of a top upgrade step. zzx is owned from the start.
 	/// </summary>
-	private static int[] ownPrices = new int[]{0, 6, 90, 110, 10, 28};
-	private static int[] ownPriceTypes = new int[]{ConsumeType.GOLDEGG, ConsumeType.RMB, ConsumeType.GOLDEGG, ConsumeType.GOLDEGG, ConsumeType.RMB, ConsumeType.RMB};
+	private static int[] ownPrices = new int[]{0, 6, 90, 30000, 10, 28};
+	private static int[] ownPriceTypes = new int[]{ConsumeType.GOLDEGG, ConsumeType.RMB, ConsumeType.GOLDEGG, ConsumeType.LOLIPOP, ConsumeType.RMB, ConsumeType.RMB};
 
 	/// <summary>
 	/// wlw has one level: the best hp, lolipop and score bonus of the five tables, and the skill

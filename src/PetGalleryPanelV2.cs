@@ -286,6 +286,7 @@ public class PetGalleryPanelV2 : UIBasePanel
 			PetAttribute newPet = PlayerConfig.GetPetAttribute(pet.id, pet.level);
 			
 			UpdateContent();
+			PlayerConfig.SavePlayerConfig();
 		}
 	}
 		

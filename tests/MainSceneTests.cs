@@ -110,20 +110,23 @@ public class MainSceneTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(90, true)]
-	[InlineData(89, false)]
-	public void UnlockingWithGoldEggs(int eggs, bool enough)
+	[InlineData("fBobi Container", 2, 90, true)]
+	[InlineData("fBobi Container", 2, 89, false)]
+	[InlineData("aXdd Container", 3, 30000, true)]
+	[InlineData("aXdd Container", 3, 29999, false)]
+	public void UnlockingWithGoldEggsOrLolipops(string container, int id, int wallet, bool enough)
 	{
-		GameData.GoldEggNum = eggs;
+		bool eggs = id == 2;
+		if (eggs) GameData.GoldEggNum = wallet; else GameData.LolipopNum = wallet;
 		Load("MainScene");
-		Choose("fBobi Container");
+		Choose(container);
 		Click("Unlock Button");
-		Assert.Equal(enough, PlayerConfig.bPlayerOwned[2]);
-		Assert.Equal(enough ? 0 : eggs, PlayerPrefs.GetInt(Key("goldNum"), -1));
+		Assert.Equal(enough, PlayerConfig.bPlayerOwned[id]);
+		Assert.Equal(enough ? 0 : wallet, PlayerPrefs.GetInt(Key(eggs ? "goldNum" : "lolipopNum"), -1));
 		Assert.Equal(enough, Shown("Main Panel/Upgrade Button"));
 		Assert.Equal(!enough, Shown("Main Panel/Lock"));
 		if (enough)
-			Assert.Equal("1|0|1|0|0|0", PlayerPrefs.GetString(Key("playerowned"), ""));
+			Assert.Equal(eggs ? "1|0|1|0|0|0" : "1|0|0|1|0|0", PlayerPrefs.GetString(Key("playerowned"), ""));
 		else
 			Assert.Equal(NotEnough, Tip());
 	}

@@ -69,7 +69,7 @@ public class ObstacleTests : GameTest
 		GameObject runner = SpawnRunner(id);
 		GameObject parent = New("pickup");
 		GameObject go = New(pill, default(Vector3), parent.transform);
-		go.GetComponent(pill);
+		go.GetComponent(pill); // the pill's script, as its prefab holds it
 		EngineLoop.Run(1);
 		Assert.Equal(shown, go.activeSelf);
 		Assert.Equal(shown, parent.activeSelf);
@@ -307,7 +307,6 @@ public class ObstacleTests : GameTest
 	[Fact]
 	public void MissleGroupWarnsThenLaunchesItsMissilesOneAfterAnother()
 	{
-		GameState.isAdventureMode = false;
 		Load("EndlessScene");
 		GameObject go = New("missles");
 		go.SetActive(false);

@@ -48,7 +48,7 @@ public class ProgressionTests : GameTest
 	[InlineData(0, G, 0, 3, new[] { 3000, 15000, 30000, 50 })]
 	[InlineData(1, R, 6, 4, new[] { 2000, 6000, 15000, 25 })]
 	[InlineData(2, G, 90, 4, new[] { 3000, 8000, 18000, 30 })]
-	[InlineData(3, G, 110, 4, new[] { 2000, 6000, 12000, 40 })]
+	[InlineData(3, L, 30000, 4, new[] { 2000, 6000, 12000, 40 })]
 	[InlineData(4, R, 10, 5, new[] { 2000, 6000, 12000, 30 })]
 	[InlineData(5, R, 28, 5, new int[0])]
 	public void CharacterIsUnlockedAndUpgradedToItsTopLevelStepByStep(int id, int ownType, int ownPrice, int topHP, int[] steps)
@@ -59,10 +59,10 @@ public class ProgressionTests : GameTest
 		Assert.Equal(ownType, attr.ownPriceType);
 		Assert.Equal(ownPrice, attr.ownPrice);
 		Assert.Equal(id == 0, PlayerConfig.bPlayerOwned[id]);
-		if (ownType == G && id != 0)
+		if (ownType != R && id != 0)
 		{
 			// MainPanel.OnUnlockBtnClick
-			GameData.GoldEggNum -= attr.ownPrice;
+			if (ownType == G) GameData.GoldEggNum -= attr.ownPrice; else GameData.LolipopNum -= attr.ownPrice;
 			PlayerConfig.bPlayerOwned[id] = true;
 			PlayerConfig.UnlockCharacter(id);
 			PlayerConfig.SavePlayerConfig();
@@ -97,7 +97,8 @@ public class ProgressionTests : GameTest
 		Assert.Equal(0, attr.upgradPrice);
 		Assert.Equal(topHP, attr.curHP);
 		Assert.Equal(attr.maxHP, attr.curHP);
-		Assert.Equal(100000 - steps.Take(Math.Max(0, steps.Length - 1)).Sum(), GameData.LolipopNum);
+		Assert.Equal(100000 - (ownType == L ? ownPrice : 0) - steps.Take(Math.Max(0, steps.Length - 1)).Sum(), GameData.LolipopNum);
+		Assert.Equal(500 - (ownType == G ? ownPrice : 0) - steps.LastOrDefault(), GameData.GoldEggNum);
 
 		ReopenViaOtherUser(() => Assert.Equal("0", Owned()));
 		Assert.True(PlayerConfig.bPlayerOwned[id]);
