@@ -353,6 +353,12 @@ public class GameGUI : MonoBehaviour
         GameData.xuepingUsePerGame = 0;
         GameData.rebornPurchasePerGame = 0;
         GameData.powerPackPurchasePerGame = 0;
+        GameData.GoldSum = 0;
+        GameData.LolipopPerGame = 0;
+        GameData.GemPerGame = 0;
+        GameData.MonsterNum = 0;
+        GameData.jump2CountPerGame = 0;
+        GameData.powerupCollectPerGame = 0;
 
         if (GameState.iCurrentCharacter == 0)
         {

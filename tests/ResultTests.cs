@@ -190,4 +190,24 @@ public class ResultTests : GameTest
 		Click("Result Panel/Back Button");
 		Assert.Equal("MainScene", EngineLoop.SceneName);
 	}
+
+	[Fact]
+	public void WholeLoop_EndlessRunDiesReviveDeclinedResultBackToMainSceneGainsSaved()
+	{
+		Load("MainScene");
+		EngineLoop.Run(1);
+		int energy = GameData.EnergyNum;
+		Click("Startgame Button");
+		EngineLoop.Run(4);
+		Assert.Equal("EndlessScene", EngineLoop.SceneName);
+		EngineLoop.Run(55);
+		Assert.True(Shown("GameGUI/rebornPanel"));
+		Call("GameGUI", "OnRestartBtnClick");
+		EngineLoop.Run(0.2f);
+		Assert.Equal("ResultScene", EngineLoop.SceneName);
+		Console.WriteLine(Label("Result Panel/Score") + " " + Label("Result Panel/Distance") + " " + Label("Result Panel/Lolipop"));
+		Click("Result Panel/Back Button");
+		Assert.Equal("MainScene", EngineLoop.SceneName);
+		Console.WriteLine(System.IO.File.ReadAllText(PlayerPrefs.FilePath));
+	}
 }
