@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The runner's actions. A spawned runner waits (game over) until its run starts; while it runs,
 /// running out of life or falling below failHeight fails the level once: taps stop, gravity is
-/// switched off, the runner is Dead, the run waits (PAUSED, as GameLogic.GameReborn has it while
-/// the revive panel is up, so a revive's OnRebornDismissFinished leaves time running) and GameOver
-/// is raised (the revive panel). A revive undoes each of these (PlatformGenerator.RunnerReborn).
+/// switched off, the runner is Dead and GameReborn is raised (GameLogic pauses the run and offers
+/// the revive, or goes on to the result once no revive is left). A revive undoes each of these
+/// (PlatformGenerator.RunnerReborn).
 /// </summary>
 public class ActionCtrl : MonoBehaviour {
 
@@ -93,8 +93,7 @@ public class ActionCtrl : MonoBehaviour {
 			UseGravity(false);
 			runner.AddState(RunnerState.Dead);
 			GameState.strDieCause = noLife ? "LessHP" : "Fall";
-			GameState.iCurrentState = GameState.GAMESTATE_PAUSED;
-			GameEventManager.TriggerGameOver();
+			GameEventManager.TriggerGameReborn();
 		}
 	}
 }

@@ -77,6 +77,12 @@ public class EventDelegate
 	public delegate void Callback();
 
 	Callback callback;
+	string target;
+
+	EventDelegate() { }
+
+	// A callback wired in the inspector, "Object.Method": the method is sent to that object.
+	public EventDelegate(string target) { this.target = target; }
 
 	public static void Add(List<EventDelegate> list, Callback callback)
 	{
@@ -91,7 +97,8 @@ public class EventDelegate
 	public static void Execute(List<EventDelegate> list)
 	{
 		foreach (EventDelegate d in list.ToArray())
-			d.callback();
+			if (d.callback != null) d.callback();
+			else GameObject.Find(d.target.Substring(0, d.target.LastIndexOf('.'))).SendMessage(d.target.Substring(d.target.LastIndexOf('.') + 1), null);
 	}
 }
 

@@ -32,7 +32,9 @@
 // Scene files and placeholders, as DESIGN.md "No scene or asset files" lays them down (rules 1-4):
 // 1. Application.LoadLevel(name) builds the scene from EngineLoop.ScenesFolder/<name>.txt, one object a
 //    line: `[!]PATH [TAG] @x,y,z: Script(field=value, ...), Other` (`!` = starts inactive; `@x,y,z` = local
-//    position; values are numbers, true/false, enum member names or "text"). A script name that does not
+//    position; `field` may also be a settable property such as `enabled`; values are numbers, true/false,
+//    enum member names or "text"; "text" given to a list adds one element made from it, as an inspector
+//    callback "Object.Method" in a tween's onFinished). A script name that does not
 //    resolve is logged as missing. Resources.Load(path) reads a prefab file
 //    EngineLoop.ResourcesFolder/<path>.txt in the same form, its root written `.`; a missing prefab whose
 //    folder holds a `_default.txt` takes the shape of that file (named after the path), as a track piece
@@ -854,12 +856,14 @@ namespace UnityEngine
 			scene = name;
 			GameObject holder = new GameObject(name, null, true);
 			Build(File.ReadAllLines(file), holder, file);
-			foreach (Transform t in holder.transform.children.ToList())
+			// Every object of the scene is there before the first Awake runs.
+			List<Transform> roots = holder.transform.children.ToList();
+			foreach (Transform t in roots)
 			{
 				SetAsset(t.gameObject, false);
 				t.Attach(null);
-				if (t.gameObject.activeSelf) Activate(t.gameObject);
 			}
+			foreach (Transform t in roots.Where(t => t.gameObject.activeSelf)) Activate(t.gameObject);
 		}
 
 		static void SetAsset(GameObject go, bool asset)
@@ -936,17 +940,23 @@ namespace UnityEngine
 			int eq = assignment.IndexOf('=');
 			string name = assignment.Substring(0, Math.Max(eq, 0)).Trim(), text = assignment.Substring(eq + 1).Trim();
 			FieldInfo f = eq < 0 ? null : c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f == null)
+			PropertyInfo p = f != null || eq < 0 ? null : c.GetType().GetProperty(name);
+			if (f == null && (p == null || !p.CanWrite))
 			{
 				Debug.LogWarning("No field '" + assignment.Trim() + "' on " + c.GetType().Name + " in " + Path.GetFileName(source));
 				return;
 			}
-			Type t = f.FieldType;
+			Type t = f != null ? f.FieldType : p.PropertyType;
 			object value;
+			if (text.StartsWith("\"") && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				((IList)f.GetValue(c)).Add(Activator.CreateInstance(t.GetGenericArguments()[0], text.Substring(1, text.Length - 2)));
+				return;
+			}
 			if (text.StartsWith("\"")) value = text.Substring(1, text.Length - 2);
 			else if (t.IsEnum) value = Enum.Parse(t, text);
 			else value = System.Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture);
-			f.SetValue(c, value);
+			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
 		}
 
 		// What deserialising gives a script, and rule 4. Returns the placeholder children made.

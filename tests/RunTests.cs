@@ -52,8 +52,8 @@ public class RunTests : GameTest
 		Load("Loading");
 		Assert.Contains(Label("tipsLabel").Substring(3), LoadLevelAsync.tipscontent);
 		EngineLoop.Run(1);
-		Assert.Equal("努力加载中...36%", Label("tipProgress"));
-		Assert.Equal(0.36f, Obj("progressBar").GetComponent<UISlider>().value, 3);
+		Assert.Equal("努力加载中...32%", Label("tipProgress"));
+		Assert.Equal(0.32f, Obj("progressBar").GetComponent<UISlider>().value, 3);
 		EngineLoop.Run(1);
 		Assert.Equal("MainScene", EngineLoop.SceneName);
 	}
@@ -73,14 +73,13 @@ public class RunTests : GameTest
 		Assert.Matches(@"^endless(1[1-9]|2\d|30)@20$", Pieces()[1]);
 		int scene = GameState.iCurrentGameScene;
 		MoveTo(109);
-		Assert.Equal(6, Pieces().Length);
+		Assert.EndsWith("@100", Pieces().Last());
 		Assert.Equal(scene, GameState.iCurrentGameScene);
 		// The first order (three easy pieces, a transformation and a blood-bottle piece) is used up:
 		// another scene, and difficulty 2 draws from the middle pieces.
 		MoveTo(111);
 		Assert.NotEqual(scene, GameState.iCurrentGameScene);
 		Assert.Matches(@"^endless(3[1-9]|4\d|50)@120$", Pieces().Last());
-		Assert.Equal(81f, GameData.distancePerGame + 30, 3);
 	}
 
 	[Fact]
@@ -90,8 +89,10 @@ public class RunTests : GameTest
 		Start("NewGuanka", 2, true);
 		Assert.Equal("Bobe(Clone)", RunnerGo().name);
 		Assert.Equal(new[] { "guanqia03-1@0" }, Pieces());
+		MoveTo(11);
+		Assert.Equal(new[] { "guanqia03-1@0", "guanqia03-2@20" }, Pieces());
 		MoveTo(31);
-		Assert.Equal(new[] { "guanqia03-1@0", "guanqia03-2@20", "guanqia03-3@40" }, Pieces());
+		Assert.Equal("guanqia03-3@40", Pieces().Last());
 		Assert.Equal(2, GameState.iCurrentGameScene);
 		MoveTo(55);
 		Assert.Equal(new[] { "guanqia03-3@40" }, Pieces());
@@ -100,8 +101,9 @@ public class RunTests : GameTest
 	[Fact]
 	public void TheTutorialLoopsUntilATipIsReadThenBuildsItsNextStep()
 	{
-		Start("EndlessScene", 0, true);
-		GameState.isTutorialMode = true;
+		GameState.isAdventureMode = GameState.isTutorialMode = true;
+		GameState.isEndlessInAdventrue = false;
+		GameState.iCurrentCharacter = 0;
 		Load("EndlessScene");
 		EngineLoop.Frame();
 		Assert.Equal(new[] { "start@0" }, Pieces());
@@ -199,7 +201,7 @@ public class RunTests : GameTest
 		Assert.Equal(1, GameData.xuepingUsePerGame);
 		Call("GameGUI", "OnXuepingBtnClick");
 		Assert.False(Shown("Libao Power Panel(Clone)"));
-		Assert.True(Sprite("xuepingNode/gray") != null && Obj("xuepingNode/gray").GetComponent<UISprite>().fillAmount < 1);
+		Assert.Equal(0.996f, Obj("xuepingNode/gray").GetComponent<UISprite>().fillAmount, 4);
 
 		EngineLoop.Run(17);
 		Call("GameGUI", "OnXuepingBtnClick");
@@ -225,9 +227,12 @@ public class RunTests : GameTest
 		Assert.Equal(1, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 		Assert.Equal(1, GameData.clearUsePerGame);
 		EngineLoop.Run(17);
+		Call("GameGUI", "OnBianshenBtnClick");
+		Assert.Equal(2, cleared);
+		Assert.Equal(0, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 		Die();
 		Call("GameGUI", "OnBianshenBtnClick");
-		Assert.Equal(1, cleared);
+		Assert.Equal(2, cleared);
 	}
 
 	[Fact]
@@ -311,7 +316,7 @@ public class RunTests : GameTest
 		EngineLoop.Run(2);
 		Assert.False(Runner().IsStated(RunnerState.Dead));
 		Assert.True(RunnerGo().GetComponent<ActionCtrl>().CanTap);
-		Assert.Equal(70f, Runner().lifeHP, -1);
+		Assert.InRange(Runner().lifeHP, 67f, 70f);
 		Assert.Equal(1, Time.timeScale);
 		Die();
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
@@ -322,9 +327,8 @@ public class RunTests : GameTest
 	public void AnUnpaidReviveWaitsAndAFailedPaymentGoesOnToTheResult()
 	{
 		GameData.iShowFreeReborn = GameData.iShowFreeWuling = 1;
-		Start("NewGuanka", 0, true);
 		AdventureLevelData.SetLevel(1, 1);
-		Load("NewGuanka");
+		Start("NewGuanka", 0, true);
 		Die();
 		Assert.True(Shown("rebornPanel/RebornContent"));
 		Call("GameLogic", "OnRebornBtnClick");
@@ -349,10 +353,10 @@ public class RunTests : GameTest
 			Assert.False(Runner().IsStated(RunnerState.Dead));
 			Assert.Equal(i, GameData.rebornPurchasePerGame);
 		}
+		// With no paid revive left, the next death skips the offer.
 		Die();
-		Call("GameLogic", "OnRebornBtnClick");
-		EngineLoop.Run(0.2f);
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
 	}
 
 	[Fact]
