@@ -195,19 +195,33 @@ public class ResultTests : GameTest
 	public void WholeLoop_EndlessRunDiesReviveDeclinedResultBackToMainSceneGainsSaved()
 	{
 		Load("MainScene");
-		EngineLoop.Run(1);
-		int energy = GameData.EnergyNum;
+		int energy = GameData.EnergyNum, lolipops = GameData.LolipopNum;
 		Click("Startgame Button");
 		EngineLoop.Run(4);
 		Assert.Equal("EndlessScene", EngineLoop.SceneName);
-		EngineLoop.Run(55);
+		// The runner runs 30 units (moved as the engine's physics would) and takes a lollipop on the way.
+		GameObject runner = GameObject.FindWithTag(TagManager.Runner);
+		for (int i = 0; i < 30; i++)
+		{
+			runner.transform.position += new Vector3(1, 0, 0);
+			EngineLoop.Frame();
+		}
+		Obj("lolipop").SendMessage("OnTriggerEnter", runner.GetComponent<Collider>());
+		EngineLoop.Run(50);
 		Assert.True(Shown("GameGUI/rebornPanel"));
 		Call("GameGUI", "OnRestartBtnClick");
 		EngineLoop.Run(0.2f);
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
-		Console.WriteLine(Label("Result Panel/Score") + " " + Label("Result Panel/Distance") + " " + Label("Result Panel/Lolipop"));
+		Assert.Equal("100", Label("Result Panel/Score"));
+		Assert.Equal("300 m", Label("Result Panel/Distance"));
+		Assert.Equal("1", Label("Result Panel/Lolipop"));
 		Click("Result Panel/Back Button");
 		Assert.Equal("MainScene", EngineLoop.SceneName);
-		Console.WriteLine(System.IO.File.ReadAllText(PlayerPrefs.FilePath));
+
+		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		GameData.LoadPlayerInfo();
+		Assert.Equal(energy - 1, GameData.EnergyNum);
+		Assert.Equal(lolipops + 1, GameData.LolipopNum);
+		Assert.Equal(100, GameData.historyScore);
 	}
 }

@@ -84,6 +84,8 @@ static class Program
 	{
 		int i;
 		float f;
+		bool b;
+		if (bool.TryParse(s, out b)) return b;
 		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
 		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
 		return s;
