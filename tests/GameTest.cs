@@ -65,5 +65,16 @@ public abstract class GameTest : IDisposable
 
 	protected static string Label(string path) { return Obj(path).GetComponent<UILabel>().text; }
 
+	/// <summary>What the game printed (its log, the sounds it played) while the action ran.</summary>
+	protected static string Log(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	protected static string Sprite(string path) { return Obj(path).GetComponent<UISprite>().spriteName; }
 }

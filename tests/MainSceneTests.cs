@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -42,17 +41,6 @@ public class MainSceneTests : GameTest
 		return string.Concat(PlayerConfig.bPlayerOwned.Select(b => b ? "1" : "0")) + " " + PlayerConfig.GetCharacter(0).curLevel
 			+ " " + GameData.GoldEggNum + " " + GameData.LolipopNum + " " + string.Concat(PlayerConfig.pets.Select(p => p.isLocked ? "0" : "1"))
 			+ " " + PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count;
-	}
-
-	/// <summary>The game's log while action runs.</summary>
-	static string Log(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return log.ToString();
 	}
 
 	[Fact]

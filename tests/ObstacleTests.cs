@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -42,16 +41,6 @@ public class ObstacleTests : GameTest
 	{
 		target.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other.GetComponent<Collider>() }, SendMessageOptions.DontRequireReceiver);
 		EngineLoop.Frame();
-	}
-
-	// What the game printed (the sounds it played) while a ran.
-	static string Log(Action a)
-	{
-		TextWriter was = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { a(); } finally { Console.SetOut(was); }
-		return log.ToString();
 	}
 
 	static void Near(float expected, float actual, float tolerance = 1e-3f)

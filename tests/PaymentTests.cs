@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using AnyPaySDK;
 using UnityEngine;
 using Xunit;
@@ -19,16 +18,11 @@ public class PaymentTests : GameTest, IDisposable
 	static string PayFeifei(string success, string failure)
 	{
 		Load("MainScene");
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		return Log(() =>
 		{
 			PayToolkit.GetInstance().Pay(ProductName.FeiFei, success, failure);
 			EngineLoop.Run(1f);
-		}
-		finally { Console.SetOut(console); }
-		return log.ToString();
+		});
 	}
 
 	[Theory]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,17 +9,6 @@ public class PlayerDataTests : GameTest
 	static void Reopen() { PlayerPrefs.FilePath = PlayerPrefs.FilePath; }
 
 	static int Pref(string key) { return PlayerPrefs.GetInt(GameData.storeKeyPrefix + key, -99); }
-
-	/// <summary>Runs the action and gives back what the game printed meanwhile.</summary>
-	static string Output(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return w.ToString();
-	}
 
 	[Fact]
 	public void WalletSettersSaveAtOnceAndRefuseNegative()
@@ -146,7 +134,7 @@ public class PlayerDataTests : GameTest
 	{
 		SoundManager.bEnableMusic = music; SoundManager.bEnableSfx = sfx;
 		GameData.SaveSettings();
-		string played = Output(() => { Load("MainScene"); Click("BottomBar/Menu Button"); });
+		string played = Log(() => { Load("MainScene"); Click("BottomBar/Menu Button"); });
 		Assert.Equal(music, played.Contains("play music music_mainscene"));
 		Assert.Equal(sfx, played.Contains("play sfx_click_button"));
 		Assert.Equal(sfx, played.Contains("play dialogue_zzx"));

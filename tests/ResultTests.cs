@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -73,14 +72,10 @@ public class ResultTests : GameTest
 		RunEnds(10, 2);
 		AdventureEnds(3, false);
 		GameState.strDieCause = "Fall";
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(log);
-		try { Load("AdvenResultScene"); }
-		finally { Console.SetOut(stdout); }
+		string log = Log(() => Load("AdvenResultScene"));
 
-		Assert.Contains("mission=GK3, cause=Fall", log.ToString());
-		Assert.Contains("stats stage level=3 scores=0/0/0", log.ToString());
+		Assert.Contains("mission=GK3, cause=Fall", log);
+		Assert.Contains("stats stage level=3 scores=0/0/0", log);
 		Assert.True(Shown("GameGUI/failPanel") && !Shown("GameGUI/victoryPanel"));
 		Assert.Equal("第[b]3[/b]关", Label("failPanel/Title/Level Label"));
 		Assert.Equal("[b]收集[ffff00]200颗宝石[-][/b]", Label("PassRequest/Label1"));
