@@ -41,14 +41,13 @@ public class AchievementsAttribute
 		{10, 50, 200}, {5, 20, 50}, {100, 500, 2000}, {10, 40, 96}, {1, 3, 5},
 		{3, 6, 13}, {5, 20, 50}, {1, 5, 20}, {5, 15, 40}, {8, 16, 32}, {10, 30, 60},
 		{2, 4, 6}, {3, 7, 13}, {1, 5, 13}, {1, 3, 6}};
-	private static int[] tierPrices = new int[]{5, 10, 20};
 
 	public int id;
 	public int level;
 	public int currentCount;
 	public string desp;
 	public int[] totalCount = new int[3];
-	public int[] price = tierPrices;
+	public int[] price = new int[]{5, 10, 20};
 
 	public AchievementsAttribute(int id)
 	{

@@ -15,7 +15,6 @@ public class ActionCtrl : MonoBehaviour {
 
 	private bool bGameOver = true;
 	private bool bHandleFailLevel;
-	private AttackState attackState = AttackState.ShortRange;
 	private float flashTime;
 	private Runner runner;
 
@@ -44,8 +43,8 @@ public class ActionCtrl : MonoBehaviour {
 		return (bGameOver || bHandleFailLevel) ? ActionState.Idle : ActionState.Run;
 	}
 
+	// GameGUI switches to the boss's range and back; nothing here attacks by range.
 	public void SetAttackState(AttackState s){
-		attackState = s;
 	}
 
 	public void UseGravity(bool use){

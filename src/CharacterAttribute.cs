@@ -7,13 +7,13 @@ public class CharacterAttribute
 {
 	/// <summary>
 	/// The character's row in GameData's per-character tables. GameData keeps them in the order
-	/// zzx, feifei, crq, bobi, xdd (as its jueseDesp and the names of its bonus arrays show); wlw
-	/// has no row there.
+	/// zzx, feifei, crq, xdd, bobi (as its jueseDesp and bianshenDesp show: the deer is xdd's, as
+	/// DeerPill's runner is); wlw has no row there.
 	/// </summary>
-	private static int[] gameDataRow = new int[]{0, 1, 3, 4, 2};
-	private static int[][] hpTable = new int[][]{GameData.zzxHP, GameData.feifeiHP, GameData.crqHP, GameData.bobiHP, GameData.xddHP};
-	private static int[][] lolipopTable = new int[][]{GameData.zzxLolipopBonus, GameData.feifeiLolipopBonus, GameData.crqLolipopBonus, GameData.bobiLolipopBonus, GameData.xddLolipopBonus};
-	private static int[][] scoreTable = new int[][]{GameData.zzxScoreBonus, GameData.feifeiScoreBonus, GameData.crqScoreBonus, GameData.bobiScoreBonus, GameData.xddScoreBonus};
+	private static int[] gameDataRow = new int[]{0, 1, 4, 3, 2};
+	private static int[][] hpTable = new int[][]{GameData.zzxHP, GameData.feifeiHP, GameData.crqHP, GameData.xddHP, GameData.bobiHP};
+	private static int[][] lolipopTable = new int[][]{GameData.zzxLolipopBonus, GameData.feifeiLolipopBonus, GameData.crqLolipopBonus, GameData.xddLolipopBonus, GameData.bobiLolipopBonus};
+	private static int[][] scoreTable = new int[][]{GameData.zzxScoreBonus, GameData.feifeiScoreBonus, GameData.crqScoreBonus, GameData.xddScoreBonus, GameData.bobiScoreBonus};
 
 	/// <summary>
 	/// Unlock price and kind per character. The RMB prices are the products' (FeiFei 6, CRQ 10,

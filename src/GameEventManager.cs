@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The run's static events. Scripts add their handlers in Start and remove them in OnDestroy;
+/// The run's static events. Scripts add their handlers as they start and remove them as they go;
 /// each Trigger call raises its event for the handlers added at that moment, and an event with
 /// no handler is skipped.
 /// </summary>

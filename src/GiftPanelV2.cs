@@ -10,15 +10,13 @@ public class GiftPanelV2 : UIBasePanel
 	private int iLibaoID;
 	private GameObject prePanel;
 	private Transform buyBtn;
-	private Transform closeBtn;
 
 	void Awake()
 	{
 		base.Awake();
 		buyBtn = transform.FindChild("Buy Button");
-		closeBtn = transform.FindChild("Close Button");
 		UIEventListener.Get(buyBtn.gameObject).onClick = OnButtonClick;
-		UIEventListener.Get(closeBtn.gameObject).onClick = OnButtonClick;
+		UIEventListener.Get(transform.FindChild("Close Button").gameObject).onClick = OnButtonClick;
 	}
 
 	/// <summary>

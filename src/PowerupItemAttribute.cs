@@ -13,7 +13,6 @@ public class PowerupItemAttribute
 	private static string[] names = new string[]{"开局冲刺", "死亡冲刺", "额外血量", "清屏", "血瓶"};
 	private static string[] imageNames = new string[]{"kaijuchongci", "siwangchongci", "extrablood", "clearenemy", "xueping"};
 
-	public int id;
 	public int count;
 	public string name;
 	public string imageName;
@@ -23,7 +22,6 @@ public class PowerupItemAttribute
 	/// </summary>
 	public PowerupItemAttribute(int id, int count)
 	{
-		this.id = id;
 		this.count = count;
 		name = names[id - POWERUP_KAIJUCHONGCI];
 		imageName = imageNames[id - POWERUP_KAIJUCHONGCI];

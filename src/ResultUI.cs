@@ -9,23 +9,18 @@ using UnityEngine;
 /// </summary>
 public class ResultUI : MonoBehaviour
 {
-	private GameObject uiRoot;
 	private Transform shopBtn;
 	private Transform shopPanel;
 
 	void Start()
 	{
-		if (GameState.isSwitchCharacter)
+		if (GameState.isSwitchCharacter || GameState.isTrailPlay)
 		{
 			GameState.iCurrentCharacter = GameState.iCharacterBeforeSwitch;
-			GameState.isSwitchCharacter = false;
+			GameState.isSwitchCharacter = GameState.isTrailPlay = false;
 		}
-		if (GameState.isTrailPlay)
-		{
-			GameState.iCurrentCharacter = GameState.iCharacterBeforeSwitch;
-			GameState.isTrailPlay = false;
-		}
-		if (PlayerConfig.bPlayerOwned[5] == false && GameState.iCurrentCharacter == 5)
+		// A wlw not owned falls back to zzx, as on the adventure result screen.
+		if (!PlayerConfig.bPlayerOwned[5] && GameState.iCurrentCharacter == 5)
 		{
 			GameState.iCurrentCharacter = 0;
 		}
@@ -37,7 +32,6 @@ public class ResultUI : MonoBehaviour
 			GameData.SaveHistoryScore();
 		}
 
-		uiRoot = GameObject.Find("UI Root");
 		transform.FindChild("Score").GetComponent<UILabel>().text = score.ToString();
 		// The run's HUD shows the distance ten times over, in metres.
 		transform.FindChild("Distance").GetComponent<UILabel>().text = (Mathf.RoundToInt(GameData.distancePerGame) * 10) + " m";
@@ -56,7 +50,7 @@ public class ResultUI : MonoBehaviour
 		{
 			// The shop destroys itself when it is hidden, so each visit makes a new one.
 			gameObject.SetActive(false);
-			shopPanel = NGUITools.AddChild(uiRoot, (GameObject)Resources.Load("UI/MainsceneV2/Shop Panel V2")).transform;
+			shopPanel = NGUITools.AddChild(GameObject.Find("UI Root"), (GameObject)Resources.Load("UI/MainsceneV2/Shop Panel V2")).transform;
 			shopPanel.GetComponent<ShopPanelV2>().SetResultUI(this);
 		}
 		else

@@ -36,9 +36,7 @@ namespace Holoville.HOTween
 
 		internal TweenParms Copy()
 		{
-			TweenParms c = (TweenParms)MemberwiseClone();
-			c.props = new List<PropData>(props);
-			return c;
+			return (TweenParms)MemberwiseClone();
 		}
 
 		public TweenParms Prop(string name, Vector3 value, bool isRelative = false)
@@ -75,7 +73,6 @@ namespace Holoville.HOTween
 		internal abstract bool Step(float dt);
 		internal abstract void Restart();
 		internal abstract void ToEnd();
-		internal virtual bool IsFor(object target) { return this == target; }
 
 		public void Kill() { killed = true; }
 	}
@@ -98,8 +95,6 @@ namespace Holoville.HOTween
 			onComplete = p.onComplete;
 			delayLeft = p.delay;
 		}
-
-		internal override bool IsFor(object t) { return this == t || (object)target == t; }
 
 		internal override bool Step(float dt)
 		{
@@ -268,16 +263,6 @@ namespace Holoville.HOTween
 			current = 0;
 			intervalLeft = -1f;
 		}
-
-		internal override bool IsFor(object target)
-		{
-			if (this == target)
-				return true;
-			foreach (object o in items)
-				if (o is Tweener && ((Tweener)o).IsFor(target))
-					return true;
-			return false;
-		}
 	}
 
 	public static class HOTween
@@ -323,12 +308,12 @@ namespace Holoville.HOTween
 			Complete(null);
 		}
 
-		// The tweens of that target (or that tween itself); all when target is null.
-		public static void Complete(object target)
+		// Ends that tween at once (all when tweener is null).
+		public static void Complete(Tweener tweener)
 		{
 			foreach (ABSTween t in running.ToArray())
 			{
-				if (t.killed || (target != null && !t.IsFor(target)))
+				if (t.killed || (tweener != null && t != tweener))
 					continue;
 				running.Remove(t);
 				t.ToEnd();

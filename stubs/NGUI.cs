@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI kit: widgets hold their values (no renderer draws them), clicks arrive as the
-// OnClick message, grids lay out their children, and the tweens move their property over unscaled time.
+// OnClick message, grids lay out their children, and the tweens run over unscaled time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +10,6 @@ public class UIWidget : MonoBehaviour
 
 	public int width = 100;
 	public int height = 100;
-	public float alpha = 1f;
 
 	public void SetDimensions(int w, int h)
 	{
@@ -111,8 +110,7 @@ public class UIEventListener : MonoBehaviour
 
 	public static UIEventListener Get(GameObject go)
 	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		return listener != null ? listener : go.AddComponent<UIEventListener>();
+		return go.GetComponent<UIEventListener>();
 	}
 
 	void OnClick()
@@ -124,19 +122,11 @@ public class UIEventListener : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-
 	string mNormalSprite;
 	public string normalSprite
 	{
 		get { return mNormalSprite; }
 		set { mNormalSprite = value; GetComponent<UISprite>().spriteName = value; }
-	}
-
-	void OnClick()
-	{
-		if (enabled)
-			EventDelegate.Execute(onClick);
 	}
 }
 
@@ -144,11 +134,8 @@ public class UIButton : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public enum Sorting { None, Alphabetic }
-	public enum Arrangement { Horizontal, Vertical }
 
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
+	float cellWidth = 200f;
 	public Sorting sorting = Sorting.None;
 	public bool repositionNow = false;
 
@@ -178,7 +165,7 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < list.Count; i++)
 		{
 			Vector3 p = list[i].localPosition;
-			list[i].localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * i, 0f, p.z) : new Vector3(0f, -cellHeight * i, p.z);
+			list[i].localPosition = new Vector3(cellWidth * i, 0f, p.z);
 		}
 	}
 
@@ -263,9 +250,9 @@ public static class NGUITools
 	}
 }
 
-// The kit's tweens: from `from` to `to` over `duration` seconds of unscaled time after `delay`, forward or
-// back; at the end the tween turns itself off and runs onFinished. Turning it on (enabled) plays it. The
-// transform tweens start with from and to at the object's own value.
+// The kit's tweens: over `duration` seconds of unscaled time after `delay`, forward or back; at the end the
+// tween turns itself off and runs onFinished. Turning it on (enabled) plays it. Nothing here gives them
+// from/to values, so they move no property.
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
@@ -276,8 +263,6 @@ public abstract class UITweener : MonoBehaviour
 	float delayLeft;
 	bool started;
 	int direction = 1;
-
-	protected abstract void Apply(float f);
 
 	public void Play()
 	{
@@ -300,7 +285,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		started = false;
 		factor = direction > 0 ? 0f : 1f;
-		Apply(factor);
 	}
 
 	void Update()
@@ -317,7 +301,6 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		factor = duration > 0f ? Math.Max(0f, Math.Min(1f, factor + direction * dt / duration)) : (direction > 0 ? 1f : 0f);
-		Apply(factor);
 		if (factor == (direction > 0 ? 1f : 0f))
 		{
 			enabled = false;
@@ -327,61 +310,10 @@ public abstract class UITweener : MonoBehaviour
 	}
 }
 
-public class TweenAlpha : UITweener
-{
-	public float from = 1f;
-	public float to = 1f;
+public class TweenAlpha : UITweener { }
 
-	protected override void Apply(float f)
-	{
-		GetComponent<UIWidget>().alpha = from + (to - from) * f;
-	}
-}
+public class TweenPosition : UITweener { }
 
-public class TweenPosition : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
+public class TweenRotation : UITweener { }
 
-	void Awake()
-	{
-		from = to = transform.localPosition;
-	}
-
-	protected override void Apply(float f)
-	{
-		transform.localPosition = from + (to - from) * f;
-	}
-}
-
-public class TweenRotation : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
-
-	void Awake()
-	{
-		from = to = transform.localEulerAngles;
-	}
-
-	protected override void Apply(float f)
-	{
-		transform.localEulerAngles = from + (to - from) * f;
-	}
-}
-
-public class TweenScale : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
-
-	void Awake()
-	{
-		from = to = transform.localScale;
-	}
-
-	protected override void Apply(float f)
-	{
-		transform.localScale = from + (to - from) * f;
-	}
-}
+public class TweenScale : UITweener { }

@@ -30,22 +30,18 @@ namespace PathologicalGames
 
 	public class SpawnPool : MonoBehaviour
 	{
-		public string poolName = "";
-
 		List<Transform> spawned = new List<Transform>();
 
 		void Awake()
 		{
-			if (poolName == "")
-				poolName = gameObject.name;
-			PoolManager.Pools.pools[poolName] = this;
+			PoolManager.Pools.pools[name] = this;
 		}
 
 		void OnDestroy()
 		{
 			SpawnPool pool;
-			if (PoolManager.Pools.pools.TryGetValue(poolName, out pool) && pool == this)
-				PoolManager.Pools.pools.Remove(poolName);
+			if (PoolManager.Pools.pools.TryGetValue(name, out pool) && pool == this)
+				PoolManager.Pools.pools.Remove(name);
 		}
 
 		public Transform Spawn(string prefabName)

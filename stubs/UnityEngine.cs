@@ -1,10 +1,9 @@
 // Stand-in for the game engine (namespace UnityEngine): objects and their hierarchy, components and
 // the script lifecycle, coroutines, Invoke, SendMessage, virtual time, scene loading from plain scene
 // files, Resources, Input, Screen, Camera, and colliders, rigidbodies, renderers, animation and
-// particle components as plain data (no physics, no renderer, no audio). The value types, Debug,
-// Random, Mathf, PlayerPrefs (one plain file) and the Java bridge (no Java VM: calls are logged) are
-// at the end of this file. EngineLoop is the
-// driver side that the host (examples/Host) and the tests use.
+// particle components as plain data (no physics, no renderer). The value types, Debug, Random, Mathf,
+// PlayerPrefs (one plain file) and the Java bridge (no Java VM: calls are logged) are at the end of this
+// file. EngineLoop is the driver side that the host (examples/Host) and the tests use.
 //
 // What the game's code relies on, as the engine does it:
 // - Application.LoadLevel and Object.Destroy take effect at the end of the frame; loading a scene
@@ -13,8 +12,7 @@
 // - Time is virtual: each EngineLoop.Frame() advances EngineLoop.FrameTime seconds of unscaled time
 //   (Time.realtimeSinceStartup) and FrameTime * Time.timeScale of game time (Time.time). WaitForSeconds
 //   and Invoke run on game time, so with timeScale 0 they never end; `yield return null` and
-//   `WaitForSeconds(0)` resume next frame; `yield return` of an AsyncOperation or of a Coroutine waits
-//   for it to finish.
+//   `WaitForSeconds(0)` resume next frame; `yield return` of an AsyncOperation waits for it to finish.
 // - A frame: Start for scripts not started yet, FixedUpdate once per Time.fixedDeltaTime of game time
 //   (none while it or timeScale is 0), Update, coroutines, Invoke, LateUpdate, then the end of the
 //   frame: pending Destroy, then the pending scene load.
@@ -34,11 +32,10 @@
 //    line: `[!]PATH [TAG] @x,y,z: Script(field=value, ...), Other` (`!` = starts inactive; `@x,y,z` = local
 //    position; `field` may also be a settable property such as `enabled`; values are numbers, true/false,
 //    enum member names or "text"; "text" given to a list adds one element made from it, as an inspector
-//    callback "Object.Method" in a tween's onFinished). A script name that does not
-//    resolve is logged as missing. Resources.Load(path) reads a prefab file
-//    EngineLoop.ResourcesFolder/<path>.txt in the same form, its root written `.`; a missing prefab whose
-//    folder holds a `_default.txt` takes the shape of that file (named after the path), as a track piece
-//    of that folder does.
+//    callback "Object.Method" in a tween's onFinished). A script name that does not resolve is logged as
+//    missing. Resources.Load(path) reads a prefab file EngineLoop.ResourcesFolder/<path>.txt in the same
+//    form, its root written `.`; a missing prefab whose folder holds a `_default.txt` takes the shape of
+//    that file (named after the path), as a track piece of that folder does.
 // 2. GameObject.Find, Transform.Find/FindChild and Resources.Load of something missing give a blank
 //    placeholder, made once and named after the path (GameObject.Find still gives null for an object
 //    that is there but inactive, as the engine does).
@@ -84,7 +81,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Component
 		{
 			var list = new List<T>();
-			foreach (GameObject go in Engine.objects.Where(o => o.transform.parent == null).ToList()) Engine.Collect(go, list, false);
+			foreach (GameObject go in Engine.objects.Where(o => o.transform.parent == null).ToList()) Engine.Collect(go, list);
 			return list.ToArray();
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -171,7 +168,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			var list = new List<T>();
-			Engine.Collect(this, list, false);
+			Engine.Collect(this, list);
 			return list.ToArray();
 		}
 		public T GetComponentInParent<T>() where T : Component
@@ -216,7 +213,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
@@ -292,14 +289,11 @@ namespace UnityEngine
 			if (wait is WaitForSeconds) resumeAt = Engine.time + ((WaitForSeconds)wait).seconds;
 		}
 
-		internal bool WaitsOnFinished { get { return wait is Coroutine && ((Coroutine)wait).done && !owner.destroyed && owner.gameObject.activeInHierarchy; } }
-
 		internal bool Ready
 		{
 			get
 			{
 				if (wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
-				if (wait is Coroutine) return ((Coroutine)wait).done;
 				return Engine.frame > frame && (!(wait is WaitForSeconds) || Engine.time >= resumeAt);
 			}
 		}
@@ -381,7 +375,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return Rot.ToEuler(lr); } set { lr = Rot.Euler(value.x, value.y, value.z); } }
 		public Vector3 eulerAngles
 		{
-			get { return Rot.ToEuler(WorldRot); }
 			set
 			{
 				float[] r = Rot.Euler(value.x, value.y, value.z);
@@ -467,7 +460,7 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return (float)Engine.realtime; } }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer = 13, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -507,7 +500,7 @@ namespace UnityEngine
 		internal static void Clear() { loaded.Clear(); }
 	}
 
-	public enum KeyCode { Escape = 27 }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -527,12 +520,12 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		// Layers past the built-in ones are given out in the order they are first named.
+		static readonly List<string> names = new List<string> { "Default" };
+		// Layer 0 is the default layer that objects start on; others are given out as they are first named.
 		public static int NameToLayer(string layerName)
 		{
 			int i = names.IndexOf(layerName);
-			if (i >= 0 || names.Count >= 32) return i;
+			if (i >= 0) return i;
 			names.Add(layerName);
 			return names.Count - 1;
 		}
@@ -605,7 +598,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4 }
+	public enum RigidbodyConstraints { FreezePositionX = 1, FreezePositionY = 2 }
 
 	public sealed class Rigidbody : Component
 	{
@@ -621,11 +614,7 @@ namespace UnityEngine
 		Material shared, own;
 		public bool enabled = true;
 		public Bounds bounds { get { return new Bounds(transform.position, new Vector3(0, 0, 0)); } }
-		public Material sharedMaterial
-		{
-			get { return shared ?? (shared = new Material { name = "Default-Material" }); }
-			set { shared = value; own = null; }
-		}
+		public Material sharedMaterial { get { return shared ?? (shared = new Material()); } }
 		// Like the engine: the first read makes this renderer's own copy of the shared material.
 		public Material material
 		{
@@ -634,20 +623,18 @@ namespace UnityEngine
 				if (own == null) shared = own = new Material(sharedMaterial);
 				return own;
 			}
-			set { shared = own = value; }
 		}
 	}
 
 	public sealed class Material : Object
 	{
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", new Color(1, 1, 1, 1) } };
-		public int renderQueue = 2000;
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", new Color { a = 1 } } };
+		public int renderQueue;
 		public Texture2D mainTexture;
 		public Vector2 mainTextureOffset;
 		public Material() { }
 		public Material(Material source)
 		{
-			name = source.name + " (Instance)";
 			colors = new Dictionary<string, Color>(source.colors);
 			renderQueue = source.renderQueue;
 			mainTexture = source.mainTexture;
@@ -670,7 +657,7 @@ namespace UnityEngine
 
 	public sealed class AnimationClip : Object { }
 
-	public enum WrapMode { Once = 1, Loop = 2 }
+	public enum WrapMode { Once, Loop }
 
 	public sealed class AnimationState
 	{
@@ -695,13 +682,12 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool Play(string animation)
+		public void Play(string animation)
 		{
 			foreach (AnimationState s in states.Values) s.playing = false;
 			AnimationState st = this[animation];
 			st.playing = true;
 			st.startedAt = Engine.time;
-			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
 		public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.IsPlaying; }
@@ -788,9 +774,6 @@ namespace UnityEngine
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
 				else if (c.Ready) c.Step();
 			}
-			// One that waits for a coroutine finished in this pass goes on in this frame.
-			for (List<Coroutine> next; (next = coroutines.Where(c => !c.done && c.WaitsOnFinished).ToList()).Count > 0; )
-				foreach (Coroutine c in next) c.Step();
 			coroutines.RemoveAll(c => c.done);
 			foreach (Invocation i in invokes.Where(i => time >= i.at).ToList())
 			{
@@ -939,7 +922,7 @@ namespace UnityEngine
 		{
 			int eq = assignment.IndexOf('=');
 			string name = assignment.Substring(0, Math.Max(eq, 0)).Trim(), text = assignment.Substring(eq + 1).Trim();
-			FieldInfo f = eq < 0 ? null : c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			FieldInfo f = eq < 0 ? null : c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public);
 			PropertyInfo p = f != null || eq < 0 ? null : c.GetType().GetProperty(name);
 			if (f == null && (p == null || !p.CanWrite))
 			{
@@ -1082,11 +1065,11 @@ namespace UnityEngine
 			return go.activeInHierarchy ? go : null;
 		}
 
-		internal static void Collect<T>(GameObject go, List<T> list, bool includeInactive) where T : Component
+		internal static void Collect<T>(GameObject go, List<T> list) where T : Component
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!go.activeInHierarchy) return;
 			list.AddRange(go.comps.OfType<T>().Where(c => !c.destroyed));
-			foreach (Transform t in go.transform.children) Collect(t.gameObject, list, includeInactive);
+			foreach (Transform t in go.transform.children) Collect(t.gameObject, list);
 		}
 
 		// Instantiate clones the object tree with its components: the serialised fields of the game's
@@ -1238,8 +1221,7 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public float a;
 	}
 
 	public struct Rect

@@ -24,14 +24,14 @@ public class iTween : MonoBehaviour
 		return table;
 	}
 
-	// Keys: time, delay, position or x/y/z (world), easetype, looptype ("pingPong").
+	// Keys: time, delay, position or y (world), easetype, looptype ("pingPong").
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, false);
 	}
 
-	// Keys: from, to, time, delay, easetype, onupdate (message with the value) to onupdatetarget,
-	// oncomplete (message) to oncompletetarget; both targets default to the tweened object.
+	// Keys: from, to, time, delay, easetype, onupdate (message with the value) to onupdatetarget (default:
+	// the tweened object), oncomplete (message).
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, true);
@@ -72,9 +72,7 @@ public class iTween : MonoBehaviour
 		}
 		start = transform.position;
 		end = args.Contains("position") ? (Vector3)args["position"] : start;
-		end.x = Number(args, "x", end.x);
 		end.y = Number(args, "y", end.y);
-		end.z = Number(args, "z", end.z);
 	}
 
 	void Update()
@@ -117,10 +115,7 @@ public class iTween : MonoBehaviour
 		GameObject receiver = args[key + "target"] as GameObject;
 		if (receiver == null)
 			receiver = gameObject;
-		if (value == null)
-			receiver.SendMessage((string)args[key], SendMessageOptions.DontRequireReceiver);
-		else
-			receiver.SendMessage((string)args[key], value, SendMessageOptions.DontRequireReceiver);
+		receiver.SendMessage((string)args[key], value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static float Ease(EaseType ease, float t)

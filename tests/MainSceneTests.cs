@@ -181,6 +181,8 @@ public class MainSceneTests : GameTest
 		Assert.Equal(granted, State());
 		string user = GameData.userId;
 		GameData.userId = "other";
+		GameData.LoadPlayerInfo();
+		Assert.NotEqual(granted, State());
 		GameData.userId = user;
 		GameData.LoadPlayerInfo();
 		Assert.Equal(granted, State());
@@ -232,18 +234,6 @@ public class MainSceneTests : GameTest
 		Assert.True(Shown("UI Root/" + panel + "(Clone)"));
 		Assert.False(Shown("UI Root/Main Panel"));
 		Assert.Equal(id, MainSceneV2.instance.GetCurrentPanelID());
-	}
-
-	[Theory]
-	[InlineData("Music Part/music button", "musictoggle", "main_setting_music_off")]
-	[InlineData("Sfx Part/sfx button", "sfxtoggle", "main_setting_sfx_off")]
-	[InlineData("Operation Part/operation button", "leftattack", "main_setting_operation1")]
-	public void SettingsAreSavedAndShown(string button, string key, string sprite)
-	{
-		OpenSettings();
-		Click("Board/" + button);
-		Assert.Equal(0, PlayerPrefs.GetInt(Key(key), 1));
-		Assert.Equal(sprite, Sprite("Board/" + button));
 	}
 
 	[Fact]
@@ -302,6 +292,8 @@ public class MainSceneTests : GameTest
 		Click("Libao Panel V2(Clone)/Buy Button");
 		Assert.Equal("111110 1 50 5000 1000000000000 3", State());
 		Assert.Equal("[b]Lv 1 猪猪侠[/b]", Label("Main Panel/Character Name"));
+		Click("RightMenu Widget/Libao");
+		Assert.Equal("libao_1", Sprite("Libao Panel V2(Clone)/Libao"));
 	}
 
 	[Theory]

@@ -212,6 +212,14 @@ public class RunTests : GameTest
 		EngineLoop.Run(5);
 		Assert.False(Shown("Libao Power Panel(Clone)"));
 		Assert.Equal(1, Time.timeScale);
+
+		// bought (paid in test mode): the pack's five blood bottles and five clear-enemy items
+		AnyPaySDK.PayToolkit.GetInstance().test_pay = true;
+		Call("GameGUI", "OnXuepingBtnClick");
+		Click("Libao Power Panel(Clone)/Buy Button");
+		Assert.True(LibaoConfig.GetLibao(LibaoAttribute.LIBAO_POWERUPS).owned);
+		Assert.Equal(5, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_XUEPING).count);
+		Assert.Equal(5, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 	}
 
 	[Fact]

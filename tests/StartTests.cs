@@ -22,29 +22,32 @@ public class StartTests : GameTest
 		if (id == 2) Assert.Equal("棒棒哒！现在让我们来学习如果攻击怪物吧。", tips[0]);
 	}
 
-	// Story levels: one portrait per line, sized by its name.
+	// Story levels: one portrait per line.
 	[Theory]
-	[InlineData(1, 7, "tip_icon_ggbond", 183, 279)]
-	[InlineData(5, 7, "tip_icon_crq", 183, 285)]
-	[InlineData(9, 5, "tip_icon_teacher", 174, 282)]
-	[InlineData(13, 3, "tip_icon_teacher", 174, 282)]
-	[InlineData(17, 4, "tip_icon_teacher", 174, 282)]
-	[InlineData(21, 5, "tip_icon_crq", 183, 285)]
-	[InlineData(24, 10, "tip_icon_ggbond", 183, 279)]
-	public void StoryTipContentAndIcons(int level, int lines, string icon, int w, int h)
+	[InlineData(1, 7, "tip_icon_ggbond")]
+	[InlineData(5, 7, "tip_icon_crq")]
+	[InlineData(9, 5, "tip_icon_teacher")]
+	[InlineData(13, 3, "tip_icon_teacher")]
+	[InlineData(17, 4, "tip_icon_teacher")]
+	[InlineData(21, 5, "tip_icon_crq")]
+	[InlineData(24, 10, "tip_icon_ggbond")]
+	public void StoryTipContentAndIcons(int level, int lines, string icon)
 	{
 		Assert.Equal(lines, TipConfig.GetTipContent(level).Length);
 		Assert.Equal(lines, TipConfig.GetTipIcon(level).Length);
 		Assert.Equal(icon, TipConfig.GetTipIcon(level)[0]);
-		Assert.Equal(new Vector2(w, h), TipConfig.GetTipIconSize(icon));
 	}
 
+	// A portrait is sized by its name.
 	[Theory]
 	[InlineData("tip_icon_all", 237, 285)]
 	[InlineData("tip_icon_butterfly", 324, 285)]
+	[InlineData("tip_icon_crq", 183, 285)]
 	[InlineData("tip_icon_feifei", 183, 297)]
+	[InlineData("tip_icon_ggbond", 183, 279)]
 	[InlineData("tip_icon_king", 216, 306)]
 	[InlineData("tip_icon_konglong", 162, 282)]
+	[InlineData("tip_icon_teacher", 174, 282)]
 	[InlineData("tip_icon_nobody", 256, 256)]
 	public void TipIconSizes(string icon, int w, int h)
 	{
