@@ -357,6 +357,7 @@ public class GameGUI : MonoBehaviour
         GameData.LolipopPerGame = 0;
         GameData.GemPerGame = 0;
         GameData.MonsterNum = 0;
+        GameData.jumpCountPerGame = 0;
         GameData.jump2CountPerGame = 0;
         GameData.powerupCollectPerGame = 0;
 

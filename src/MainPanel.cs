@@ -959,6 +959,7 @@ public class MainPanel : UIBasePanel
 		
 		GameState.iCurrentScreenId = GameState.GAMESCREEN_LEVEL;
 		GameState.isAdventureMode = true;
+		AdventureLevelData.SetLevel(AdventureLevelData.iCurrentLevel, AdventureLevelData.iCurrentScene);
 		GameState.isPKMode = false;
 		Application.LoadLevel("Loading");
 

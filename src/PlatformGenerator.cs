@@ -1014,9 +1014,11 @@ public class PlatformGenerator : MonoBehaviour {
 	
 	
 
+	// The level's last chunk is behind the runner: the level is won, and the result screen shows it.
 	public void CompleteCurrentScene()
 	{
-
+		GameState.isAdventrueLevelDone = true;
+		Application.LoadLevel("AdvenResultScene");
 	}
 
 	void FixedUpdate() {
@@ -1039,6 +1041,10 @@ public class PlatformGenerator : MonoBehaviour {
 			 	GenerateAdventurePlatform();
 			 	// The index advances per build call, and the call itself reads the current entry.
 			 	iCurrentTrunkIndex++;
+			}
+			if(iCurrentTrunkIndex >= iCurrentTrunkOrder.Length && runnerPosition.x > currentRightMost && !runner.GetComponent<Runner>().IsStated(RunnerState.Dead))
+			{
+				CompleteCurrentScene();
 			}
 		}
 		else if(iPlatformType == PLATFORM_ENDLESS)

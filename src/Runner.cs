@@ -4,7 +4,7 @@ using UnityEngine;
 /// The runner character: which character runs (id), its life and its states. Once the game has
 /// started, life drains while it runs (as a loading tip tells the player) and the distance is
 /// measured from the start position; both stop while it is dead. ActionCtrl ends the run when
-/// life is gone.
+/// life is gone. A form (a pill, the shape-shift button) takes the place of Normal for formDuration.
 /// </summary>
 public class Runner : MonoBehaviour {
 
@@ -13,9 +13,13 @@ public class Runner : MonoBehaviour {
 	public float lifeHP = GameData.MaxLifeHP;
 	// Life lost per second of running: a full bar lasts 50 seconds, a blood bottle 15 more.
 	public float lifeLossPerSecond = 2f;
+	// How long a form lasts, in seconds.
+	public float formDuration = 10f;
 
+	private const RunnerState forms = RunnerState.Tiger | RunnerState.Bear | RunnerState.Crane | RunnerState.Monkey | RunnerState.Deer;
 	private RunnerState state = RunnerState.Normal;
 	private bool bStarted;
+	private float formTime;
 
 	void Start(){
 		GameEventManager.GameStart += CallGamestart;
@@ -31,6 +35,10 @@ public class Runner : MonoBehaviour {
 	}
 
 	void Update(){
+		if(formTime > 0 && (formTime -= Time.deltaTime) <= 0){
+			SubState(forms);
+			AddState(RunnerState.Normal);
+		}
 		if(!bStarted || IsStated(RunnerState.Dead)){
 			return;
 		}
@@ -48,5 +56,11 @@ public class Runner : MonoBehaviour {
 
 	public void SubState(RunnerState s){
 		state &= ~s;
+	}
+
+	public void ShapeShift(RunnerState form){
+		SubState(forms | RunnerState.Normal);
+		AddState(form);
+		formTime = formDuration;
 	}
 }

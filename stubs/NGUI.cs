@@ -240,11 +240,16 @@ public static class NGUITools
 		return go;
 	}
 
-	// The camera that draws the layer: one on an object of that layer, else the main camera.
+	// The camera that draws the layer: one on an object of that layer, else the kit's own camera under
+	// the UI Root, else the main camera.
 	public static Camera FindCameraForLayer(int layer)
 	{
-		foreach (Camera cam in UnityEngine.Object.FindObjectsOfType<Camera>())
+		Camera[] cams = UnityEngine.Object.FindObjectsOfType<Camera>();
+		foreach (Camera cam in cams)
 			if (cam.gameObject.layer == layer)
+				return cam;
+		foreach (Camera cam in cams)
+			if (cam.GetComponentInParent<UIRoot>() != null)
 				return cam;
 		return Camera.main;
 	}

@@ -1,7 +1,8 @@
 // Stand-in for the game engine (namespace UnityEngine): objects and their hierarchy, components and
 // the script lifecycle, coroutines, Invoke, SendMessage, virtual time, scene loading from plain scene
-// files, Resources, Input, Screen, Camera, and colliders, rigidbodies, renderers, animation and
-// particle components as plain data (no physics, no renderer). The value types, Debug, Random, Mathf,
+// files, Resources, Input, Screen, Camera, plain box physics (class Physics: rigidbodies fall, move and
+// stand on colliders; overlapping colliders get OnTriggerEnter or OnCollisionEnter), and renderers,
+// animation and particle components as plain data (no renderer). The value types, Debug, Random, Mathf,
 // PlayerPrefs (one plain file) and the Java bridge (no Java VM: calls are logged) are at the end of this
 // file. EngineLoop is the driver side that the host (examples/Host) and the tests use.
 //
@@ -13,9 +14,9 @@
 //   (Time.realtimeSinceStartup) and FrameTime * Time.timeScale of game time (Time.time). WaitForSeconds
 //   and Invoke run on game time, so with timeScale 0 they never end; `yield return null` and
 //   `WaitForSeconds(0)` resume next frame; `yield return` of an AsyncOperation waits for it to finish.
-// - A frame: Start for scripts not started yet, FixedUpdate once per Time.fixedDeltaTime of game time
-//   (none while it or timeScale is 0), Update, coroutines, Invoke, LateUpdate, then the end of the
-//   frame: pending Destroy, then the pending scene load.
+// - A frame: Start for scripts not started yet, FixedUpdate and a physics step once per
+//   Time.fixedDeltaTime of game time (none while it or timeScale is 0), Update, coroutines, Invoke,
+//   LateUpdate, then the end of the frame: pending Destroy, then the pending scene load.
 // - Awake runs when a script is added to an active object (or when its object first becomes active),
 //   OnEnable/OnDisable with SetActive and enabled, Start before the script's first Update; the coroutines
 //   of an object that goes inactive or is destroyed stop. Lifecycle methods are found by name, private
@@ -31,8 +32,8 @@
 // 1. Application.LoadLevel(name) builds the scene from EngineLoop.ScenesFolder/<name>.txt, one object a
 //    line: `[!]PATH [TAG] @x,y,z: Script(field=value, ...), Other` (`!` = starts inactive; `@x,y,z` = local
 //    position; `field` may also be a settable property such as `enabled`; values are numbers, true/false,
-//    enum member names or "text"; "text" given to a list adds one element made from it, as an inspector
-//    callback "Object.Method" in a tween's onFinished). A script name that does not resolve is logged as
+//    enum member names, vectors (x,y,z) or "text"; "text" given to a list adds one element made from
+//    it, as an inspector callback "Object.Method" in a tween's onFinished). A script name that does not resolve is logged as
 //    missing. Resources.Load(path) reads a prefab file EngineLoop.ResourcesFolder/<path>.txt in the same
 //    form, its root written `.`; a missing prefab whose folder holds a `_default.txt` takes the shape of
 //    that file (named after the path), as a track piece of that folder does.
@@ -43,7 +44,8 @@
 //    shortcuts (renderer, collider, rigidbody, animation) go through GetComponent.
 //    GetComponentsInChildren/GetComponentInParent return only what is there.
 // 4. A script loaded from a scene or prefab file, or added by rule 3, gets a blank placeholder child,
-//    named after the field, for each public GameObject/Transform/component field left null.
+//    named after the field, for each public GameObject/Transform/component field left null; a child of
+//    that name that the file holds is taken instead (the file wires the field).
 // Animation clips and particle effects are not in the project: each one is a blank placeholder that
 // plays for one second.
 using System;
@@ -514,7 +516,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		internal const int width = 1280;
+		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
 	}
 
@@ -538,10 +540,13 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 	}
 
-	// A perspective camera; the screen is Screen.width x Screen.height.
+	// A perspective camera (or an orthographic one); the screen is Screen.width x Screen.height.
 	public sealed class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
+		// An orthographic camera (the UI kit's) sees orthographicSize units above and below its centre.
+		public bool orthographic;
+		public float orthographicSize = 5f;
 
 		public static Camera main
 		{
@@ -556,7 +561,7 @@ namespace UnityEngine
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 c = transform.position, v = Rot.Apply(Rot.T(transform.WorldRot), new Vector3(position.x - c.x, position.y - c.y, position.z - c.z));
-			float h = HalfHeight(v.z), w = h * Screen.width / Screen.height;
+			float h = orthographic ? orthographicSize : HalfHeight(v.z), w = h * Screen.width / Screen.height;
 			return new Vector3(h == 0 ? 0.5f : 0.5f + v.x / (2 * w), h == 0 ? 0.5f : 0.5f + v.y / (2 * h), v.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -572,10 +577,13 @@ namespace UnityEngine
 		}
 	}
 
+	// A collider without a size of its own (a plain Collider, as rule 3 adds one) counts as a unit box
+	// around its object.
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public virtual Bounds bounds { get { return new Bounds(transform.position, new Vector3(0, 0, 0)); } }
+		public bool isTrigger;
+		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.LossyScale); } }
 	}
 
 	public sealed class BoxCollider : Collider
@@ -606,6 +614,84 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
+	}
+
+	// Plain box physics, one step per FixedUpdate: a non-kinematic Rigidbody falls by gravity while
+	// useGravity, moves by its velocity (not along a frozen axis) and stands on the top of a solid
+	// (non-trigger) collider that it comes down onto; colliders are axis-aligned boxes (Collider.bounds).
+	// Once the step is done, each pair of a body's collider and another collider that have begun to
+	// overlap or touch gets OnTriggerEnter (with the other collider) on the scripts of both when either
+	// is a trigger, else OnCollisionEnter (a Collision). Disabled colliders and inactive objects take no
+	// part. Nothing pushes a body sideways: it passes into what stands in its way and gets the contact.
+	static class Physics
+	{
+		const float gravity = 9.81f, skin = 0.05f;
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		static List<Collider> Colliders()
+		{
+			return Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
+		}
+
+		static bool Overlap(Bounds a, Bounds b, float slack)
+		{
+			return Math.Abs(a.center.x - b.center.x) <= (a.size.x + b.size.x) / 2 + slack
+				&& Math.Abs(a.center.y - b.center.y) <= (a.size.y + b.size.y) / 2 + slack
+				&& Math.Abs(a.center.z - b.center.z) <= (a.size.z + b.size.z) / 2 + slack;
+		}
+
+		internal static void Step(float dt)
+		{
+			List<Collider> all = Colliders();
+			List<Rigidbody> bodies = Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.comps.OfType<Rigidbody>()).Where(r => !r.isKinematic).ToList();
+			foreach (Rigidbody rb in bodies)
+			{
+				Vector3 v = rb.velocity;
+				if (rb.useGravity) v.y -= gravity * dt;
+				if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+				if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+				Vector3 move = v * dt;
+				Collider own = all.FirstOrDefault(c => c.gameObject == rb.gameObject && !c.isTrigger);
+				if (own != null && move.y <= 0)
+				{
+					Bounds b = own.bounds;
+					float bottom = b.center.y - b.size.y / 2;
+					b.center = b.center + new Vector3(move.x, 0, move.z);
+					foreach (Collider c in all.Where(c => !c.isTrigger && c.gameObject != rb.gameObject))
+					{
+						Bounds g = c.bounds;
+						float top = g.center.y + g.size.y / 2;
+						if (top <= bottom + skin && top >= bottom + move.y - skin && Overlap(b, new Bounds(new Vector3(g.center.x, b.center.y, g.center.z), g.size), -1e-4f))
+						{
+							move.y = top - bottom;
+							v.y = 0;
+							bottom = top;
+						}
+					}
+				}
+				rb.velocity = v;
+				rb.transform.position = rb.transform.position + move;
+			}
+			var now = new HashSet<(Collider, Collider)>();
+			var begun = new List<(Collider, Collider)>();
+			foreach (Rigidbody rb in bodies)
+				foreach (Collider a in all.Where(c => c.gameObject == rb.gameObject))
+					foreach (Collider b in all.Where(c => c.gameObject != rb.gameObject && !now.Contains((c, a))))
+					{
+						if (!Overlap(a.bounds, b.bounds, 1e-4f)) continue;
+						now.Add((a, b));
+						if (!touching.Contains((a, b)) && !touching.Contains((b, a))) begun.Add((a, b));
+					}
+			touching = now;
+			foreach ((Collider a, Collider b) in begun)
+			{
+				bool trigger = a.isTrigger || b.isTrigger;
+				a.gameObject.SendMessage(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)b : new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)a : new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		internal static void Clear() { touching.Clear(); }
 	}
 
 	// No renderer: bounds are a point at the object, and the material is a blank one made when asked for.
@@ -764,7 +850,12 @@ namespace UnityEngine
 			{
 				float dt = Time.deltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				for (fixedTime += dt; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime) Each("FixedUpdate");
+				// A pause from within a step (timeScale and fixedDeltaTime set to 0) ends the steps.
+				for (fixedTime += dt; Time.fixedDeltaTime > 0 && Time.timeScale > 0 && fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
+				{
+					Each("FixedUpdate");
+					Physics.Step(Time.fixedDeltaTime);
+				}
 				Time.deltaTime = dt;
 			}
 			Each("Update");
@@ -816,6 +907,7 @@ namespace UnityEngine
 			objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); asyncLoads.Clear();
 			Resources.Clear();
 			Input.Clear();
+			Physics.Clear();
 			pendingLoad = null;
 			scene = "";
 			quit = false;
@@ -938,6 +1030,11 @@ namespace UnityEngine
 			}
 			if (text.StartsWith("\"")) value = text.Substring(1, text.Length - 2);
 			else if (t.IsEnum) value = Enum.Parse(t, text);
+			else if (t == typeof(Vector3))
+			{
+				float[] v = text.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+				value = new Vector3(v[0], v[1], v[2]);
+			}
 			else value = System.Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture);
 			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
 		}
@@ -956,9 +1053,10 @@ namespace UnityEngine
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour))
 				{
-					GameObject child = new GameObject(f.Name, c.transform, c.gameObject.asset);
-					made.Add(child);
-					value = t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : (object)child.AddRaw(t);
+					Transform held = c.transform.children.FirstOrDefault(x => x.name == f.Name);
+					GameObject child = held != null ? held.gameObject : new GameObject(f.Name, c.transform, c.gameObject.asset);
+					if (held == null) made.Add(child);
+					value = t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : (object)(child.comps.FirstOrDefault(t.IsInstanceOfType) ?? child.AddRaw(t));
 				}
 				if (value != null) f.SetValue(c, value);
 			}

@@ -23,7 +23,7 @@ static class Program
 			if (w.Length == 0 || w[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			if (w[0] == "quit") break;
-			if (!Run(w)) Console.WriteLine("commands: scene NAME | wait SECONDS | click PATH | call PATH METHOD [ARG] | key NAME | touch PATH OTHER | show [PATH] | quit");
+			if (!Run(w)) Console.WriteLine("commands: scene NAME | wait SECONDS | click PATH | call PATH METHOD [ARG] | key NAME | finger X Y [SECONDS] | touch PATH OTHER | show [PATH] | quit");
 		}
 		return 0;
 	}
@@ -45,6 +45,15 @@ static class Program
 				return true;
 			case "wait" when w.Length == 2:
 				EngineLoop.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+				return true;
+			case "finger" when w.Length == 3 || w.Length == 4:
+				// A finger down at a screen position (pixels from the bottom left), held for SECONDS
+				// (one frame without), then lifted.
+				Vector2 at = new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+				FingerGestures.FingerDown(0, at);
+				EngineLoop.Run(w.Length == 4 ? float.Parse(w[3], CultureInfo.InvariantCulture) : EngineLoop.FrameTime);
+				FingerGestures.FingerUp(0, at);
+				EngineLoop.Frame();
 				return true;
 			case "key" when w.Length == 2:
 				Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
