@@ -407,6 +407,7 @@ public class AchievementPanelV2 : UIBasePanel
 			if(GameData.GoldEggNum >= 5)
 			{
 				GameData.GoldEggNum -= 5;
+				UpdateTopbar();
 				
 				DailyTaskConfig.ResetDailyTasks();
 				
@@ -448,6 +449,10 @@ public class AchievementPanelV2 : UIBasePanel
 						// key that already exists.
 						dict.Add("achievename" + achieve.id, achieve.desp);
 					}
+					// add complete achtask count, one for each achievement collected
+					AchievementsAttribute achieveAch = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_COMPLETE_ACHTASK);
+					achieveAch.currentCount += achievement.Count;
+					achieveAch.SaveAttribute();
 				}
 				
 				if(dailyTask.Count > 0)

@@ -395,12 +395,12 @@ public class GameData
 		public static int GetDay()
 		{
 			string strLoginTime = PlayerPrefs.GetString(storeKeyPrefix+"logintime",string.Empty);
-			// The currentday value is read here but never written in this class, so the day that
-			// is returned depends on whatever else stores it.
+			// The day returned is stored as currentday, which the next day moves on from.
 			int iDay = PlayerPrefs.GetInt(storeKeyPrefix+"currentday",0);
 			if(strLoginTime.Length ==0)
 			{
 				PlayerPrefs.SetString(storeKeyPrefix+"logintime", System.DateTime.Now.ToBinary().ToString());
+				PlayerPrefs.SetInt(storeKeyPrefix+"currentday",0);
 				return 0;
 			}
 			// Login time is stored as DateTime.ToBinary text, so it keeps the Kind and local
@@ -414,6 +414,7 @@ public class GameData
 			if(interval.Days>1)
 			{
 				PlayerPrefs.SetString(storeKeyPrefix+"logintime", System.DateTime.Now.ToBinary().ToString());
+				PlayerPrefs.SetInt(storeKeyPrefix+"currentday",0);
 				return 0;
 			}
 			else if(interval.Days == 1)
@@ -424,6 +425,7 @@ public class GameData
 				iDay ++;
 				if(iDay>6)
 					iDay = 0;
+				PlayerPrefs.SetInt(storeKeyPrefix+"currentday",iDay);
 				return iDay;
 			}
 			else
@@ -461,7 +463,7 @@ public class GameData
 
 		/// <summary>
 		/// Writes the backing fields directly, so loading does not trigger the setters'
-		/// save-on-change. ExpNum and ActivenessNum are not loaded here.
+		/// save-on-change.
 		/// </summary>
 		public static void LoadPlayerInfo()
 		{
@@ -470,6 +472,8 @@ public class GameData
 			_EnergyNum = PlayerPrefs.GetInt (storeKeyPrefix+"energyNum",30);
 			_Hudiejie = PlayerPrefs.GetInt(storeKeyPrefix+"hudiejieNum",0);
 			_RMBPayed = PlayerPrefs.GetFloat(storeKeyPrefix+"rmbpayed",0);
+			_Exp = PlayerPrefs.GetInt(storeKeyPrefix+"expNum",0);
+			_Activeness = PlayerPrefs.GetInt(storeKeyPrefix+"activenessNum",0);
 			if(bXMEanble)
 				GameState.iCurrentCharacter = PlayerPrefs.GetInt (storeKeyPrefix+"currentcharacter",0);
 			else

@@ -239,7 +239,6 @@ public class MainPanel : UIBasePanel
 		GameEventManager.ShowGameCodeGift += HandleShowGameCodeGift;
 		GameEventManager.ShowGameCodeError += HandleShowGameCodeError;
 
-		GameEventManager.BuyGiftPack += BuyLibao;
 		if (LibaoPopupControl.popupFlags[LibaoPopupControl.MAINSCENE_POPUP] != 0) {
 			int iNum = MainSceneUIV2.iEnterMainCount % 2;
 			if (MainSceneUIV2.iEnterMainCount > 1 && iNum == 0 && mainscene.GetCurrentPanelID() != 0) {
@@ -260,6 +259,11 @@ public class MainPanel : UIBasePanel
 	
 	void OnEnable() {
 		UpdateTopbar();	
+		GameEventManager.BuyGiftPack += BuyLibao;
+	}
+
+	void OnDisable() {
+		GameEventManager.BuyGiftPack -= BuyLibao;
 	}
 
 	void Update() {
@@ -522,8 +526,6 @@ public class MainPanel : UIBasePanel
 	void OnDestroy() {
 		GameEventManager.ShowGameCodeGift -= HandleShowGameCodeGift;
 		GameEventManager.ShowGameCodeError -= HandleShowGameCodeError;
-
-		GameEventManager.BuyGiftPack -= BuyLibao;
 	}
 	
 	void HandleShowGameCodeError ()
@@ -875,6 +877,7 @@ public class MainPanel : UIBasePanel
 			// set unlocked local 
 			PlayerConfig.UnlockCharacter(GameState.iCurrentCharacter);
 			
+			UpdateTopbar();
 			UpdateCharacterUIGroup();
 			
 			PlayerConfig.SavePlayerConfig();

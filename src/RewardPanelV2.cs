@@ -200,18 +200,13 @@ public class RewardPanelV2 : UIBasePanel
             else if(ria.rewardType == RewardItemAttribute.DT_REWARD_EXP)
             {
                 GameData.ExpNum += ria.rewardCount;  
-                // Scans the first 59 thresholds and stops at the first one below the new total;
-                // the level becomes that index plus one and experience resets to 0. For example,
-                // if the entry at index 0 is below the total, the level becomes 1.
-                for (int i = 0; i < 59; i++)
+                // Experience counts within the level: each level whose need (the entry at level-1)
+                // is met is passed, keeping the rest, up to level 60.
+                for (int i = PlayerConfig.iUserLevel - 1; i < 59 && GameData.userlevelExpNeed[i] <= GameData.ExpNum; i++)
                 {
-                    if (GameData.userlevelExpNeed[i] < GameData.ExpNum)
-                    {
-                        PlayerConfig.iUserLevel = i + 1;
-                        PlayerConfig.SavePlayerConfig();
-                        GameData.ExpNum = 0;
-                        break;
-                    }
+                    PlayerConfig.iUserLevel = i + 2;
+                    PlayerConfig.SavePlayerConfig();
+                    GameData.ExpNum -= GameData.userlevelExpNeed[i];
                 }
             }
             else if (ria.rewardType == RewardItemAttribute.DT_REWARD_ACTIVENESS)

@@ -45,6 +45,7 @@ public class SettingPanelV2 : UIBasePanel
         UIEventListener.Get (this.tutorialBtn.gameObject).onClick = OnButtonClick;
         UIEventListener.Get (this.exchangeBtn.gameObject).onClick = OnButtonClick;
         UIEventListener.Get (this.choujiangBtn.gameObject).onClick = OnButtonClick;
+        UpdateContent ();
         
     }
     

@@ -155,12 +155,7 @@ public class ShopPanelV2 : UIBasePanel {
 			if(mainscene!=null){
 				mainscene.ShowPanel(1,4);
 			}
-			if(resultScene!=null){
-				resultScene.Reset();
-			}
-			if(adventScene!=null){
-				adventScene.Reset();
-			}
+			gameObject.SetActive(false);
 
 		}else if(button.name.Equals(lolipopTabBtn.name)){//lolipop tab button
 			ResetPanel(1);
@@ -353,62 +348,15 @@ public class ShopPanelV2 : UIBasePanel {
 				AnyPaySDK.PayToolkit.GetInstance().Pay(AnyPaySDK.ProductName.XinShouBags,pay_id+"119",string.Empty);
 			}
 		}
-	}
 
-	void OnChoujiangBtnClick(){
-		if(GameData.GoldEggNum>=50){
-			GameData.GoldEggNum-=50;
-			
-			Gacha_Return r=GachaConfig.Gacha(1,PlayerConfig.GetOwnedPetId());
-			
-			TDGAUtils.GetInstance().OnPurchase("gacha",1,50);
-
-			LogClientConnect.GetInstance().LogBuy(6,50);
-
-			UpdateTopbar();
-			gameObject.SetActive(false);
-
-			AchievementsAttribute ach=AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_CONSUME_GOLDEGG);
-			ach.currentCount+=50;
-			ach.SaveAttribute();
-
-			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
-			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
-			rp.AddData(r);
-			rp.UpdatePanel(4);
-			
-		}else{
-			ShowTipPopup("您的金蛋不足，请购买。");
-		}
-	}
-
-	void OnChoujiang10BtnClick(){
-		if(GameData.GoldEggNum>=450){
-			GameData.GoldEggNum-=450;
-			
-			UpdateTopbar();
-			gameObject.SetActive(false);
-
-			AchievementsAttribute ach=AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_CONSUME_GOLDEGG);
-			ach.currentCount+=450;
-			ach.SaveAttribute();
-
-			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
-			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
-
-			for(int i=0;i<10;i++){//10 times
-				Gacha_Return r=GachaConfig.Gacha(1,PlayerConfig.GetOwnedPetId());
-
-				TDGAUtils.GetInstance().OnPurchase("gacha",1,450);
-
-				LogClientConnect.GetInstance().LogBuy(6,450);
-
-				rp.AddData(r);
+		//the shop has gone (back, or a draw showing its reward): a result screen under it comes back
+		if(!gameObject.activeSelf){
+			if(resultScene!=null){
+				resultScene.Reset();
 			}
-			rp.UpdatePanel(4);
-
-		}else{
-			ShowTipPopup("您的金蛋不足，请购买。");
+			if(adventScene!=null){
+				adventScene.Reset();
+			}
 		}
 	}
 

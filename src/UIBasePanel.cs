@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the V2 panels: finds the UI root and, in the main scene, its controller; shows the tip
-/// popup and the wallet in the panel's own top bar.
+/// popup and the wallet in the panel's own top bar; holds the shop's draws, which the gacha shares.
 /// </summary>
 public class UIBasePanel : MonoBehaviour
 {
@@ -44,5 +44,67 @@ public class UIBasePanel : MonoBehaviour
 		topBar.FindChild("Lolipop Bar/Num").GetComponent<UILabel>().text = GameData.LolipopNum.ToString();
 		topBar.FindChild("Goldegg Bar/Num").GetComponent<UILabel>().text = GameData.GoldEggNum.ToString();
 		topBar.FindChild("Energy Bar/Num").GetComponent<UILabel>().text = GameData.EnergyNum.ToString();
+	}
+
+	/// <summary>
+	/// The draws of the shop and the gacha panel, one for 50 gold eggs or ten for 450: the panel
+	/// hides and the reward panel shows what was drawn, then shows the panel again (in the main
+	/// scene; over a result screen the shop brings the screen back).
+	/// </summary>
+	protected void OnChoujiangBtnClick(){
+		if(GameData.GoldEggNum>=50){
+			GameData.GoldEggNum-=50;
+			
+			Gacha_Return r=GachaConfig.Gacha(1,PlayerConfig.GetOwnedPetId());
+			
+			TDGAUtils.GetInstance().OnPurchase("gacha",1,50);
+
+			LogClientConnect.GetInstance().LogBuy(6,50);
+
+			UpdateTopbar();
+			gameObject.SetActive(false);
+
+			AchievementsAttribute ach=AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_CONSUME_GOLDEGG);
+			ach.currentCount+=50;
+			ach.SaveAttribute();
+
+			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
+			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
+			rp.AddData(r);
+			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():4);
+			
+		}else{
+			ShowTipPopup("您的金蛋不足，请购买。");
+		}
+	}
+
+	protected void OnChoujiang10BtnClick(){
+		if(GameData.GoldEggNum>=450){
+			GameData.GoldEggNum-=450;
+			
+			UpdateTopbar();
+			gameObject.SetActive(false);
+
+			AchievementsAttribute ach=AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_CONSUME_GOLDEGG);
+			ach.currentCount+=450;
+			ach.SaveAttribute();
+
+			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
+			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
+
+			for(int i=0;i<10;i++){//10 times
+				Gacha_Return r=GachaConfig.Gacha(1,PlayerConfig.GetOwnedPetId());
+
+				TDGAUtils.GetInstance().OnPurchase("gacha",1,450);
+
+				LogClientConnect.GetInstance().LogBuy(6,450);
+
+				rp.AddData(r);
+			}
+			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():4);
+
+		}else{
+			ShowTipPopup("您的金蛋不足，请购买。");
+		}
 	}
 }

@@ -50,12 +50,16 @@ public class MainSceneTests : GameTest
 		PlayerPrefs.SetInt(Key("goldNum"), 56);
 		PlayerPrefs.SetInt(Key("energyNum"), 7);
 		PlayerPrefs.SetInt(Key("userlevel"), 3);
+		PlayerPrefs.SetInt(Key("expNum"), 1000);
+		PlayerPrefs.SetInt(Key("activenessNum"), 16);
 		PlayerPrefs.SetInt(Key("currentcharacter"), 2);
 		Load("MainScene");
 		Assert.Equal("1234", Label("Main Panel/TopBar/Lolipop Bar/Num"));
 		Assert.Equal("56", Label("Main Panel/TopBar/Goldegg Bar/Num"));
 		Assert.Equal("7", Label("Main Panel/TopBar/Energy Bar/Num"));
 		Assert.Equal("[b]Lv 3/60[/b]", Label("UserInfo Widget/Level"));
+		Assert.Equal(0.5f, Obj("UserInfo Widget/Progress Bar").GetComponent<UISlider>().value);
+		Assert.Equal(16, GameData.ActivenessNum);
 		Assert.Equal("[b]Lv 1 波比[/b]", Label("Main Panel/Character Name"));
 		Assert.Equal("main_charInfo_skill_bobi", Sprite("Special Info/Sprite"));
 		Assert.Equal(1, MainSceneV2.instance.GetCurrentPanelID());
@@ -71,6 +75,17 @@ public class MainSceneTests : GameTest
 		Assert.False(Shown("UI Root/Main Panel"));
 		Assert.Equal(4, MainSceneV2.instance.GetCurrentPanelID());
 		Assert.False(MainSceneUI.bShopFromJiesuan);
+	}
+
+	// The carousel: the centred character at full size, its neighbours at 0.8, the others at 0.6.
+	[Fact]
+	public void TheCarouselSizesEachCharacterByItsDistanceFromTheCentre()
+	{
+		Load("MainScene");
+		Choose("bFeifei Container");
+		float[] scales = new[] { "aXdd", "bFeifei", "cZzx", "dWlw", "eCrq", "fBobi" }
+			.Select(c => (float)Math.Round(Obj("Grid/" + c + " Container").transform.localScale.x, 3)).ToArray();
+		Assert.Equal(new[] { 0.8f, 1f, 0.8f, 0.6f, 0.6f, 0.6f }, scales);
 	}
 
 	[Fact]
@@ -111,6 +126,7 @@ public class MainSceneTests : GameTest
 		Click("Unlock Button");
 		Assert.Equal(enough, PlayerConfig.bPlayerOwned[id]);
 		Assert.Equal(enough ? 0 : wallet, PlayerPrefs.GetInt(Key(eggs ? "goldNum" : "lolipopNum"), -1));
+		Assert.Equal((enough ? 0 : wallet).ToString(), Label("Main Panel/TopBar/" + (eggs ? "Goldegg" : "Lolipop") + " Bar/Num"));
 		Assert.Equal(enough, Shown("Main Panel/Upgrade Button"));
 		Assert.Equal(!enough, Shown("Main Panel/Lock"));
 		if (enough)
@@ -224,7 +240,9 @@ public class MainSceneTests : GameTest
 	[InlineData("Feedback Button", 9, "Feedback Panel V2")]
 	[InlineData("Help Button", 10, "Help Panel V2")]
 	[InlineData("About Button", 11, "About Panel V2")]
-	public void TheSecondMenuOpensItsPanels(string button, int id, string panel)
+	[InlineData("RightMenu Widget/Wuling", 12, "Wuling Panel V2")]
+	[InlineData("RightMenu Widget/Choujiang", 6, "Gacha Panel V2")]
+	public void TheMenusOpenTheirPanelsWithAWayBack(string button, int id, string panel)
 	{
 		Load("MainScene");
 		Assert.False(Shown("Bottom Second Menu Widget"));
@@ -234,6 +252,20 @@ public class MainSceneTests : GameTest
 		Assert.True(Shown("UI Root/" + panel + "(Clone)"));
 		Assert.False(Shown("UI Root/Main Panel"));
 		Assert.Equal(id, MainSceneV2.instance.GetCurrentPanelID());
+		Click("UI Root/" + panel + "(Clone)/Back Button");
+		Assert.True(Shown("UI Root/Main Panel"));
+		Assert.False(Shown("UI Root/" + panel + "(Clone)"));
+	}
+
+	[Fact]
+	public void SettingsShowTheSavedMusicSoundAndOperation()
+	{
+		PlayerPrefs.SetInt(Key("musictoggle"), 0);
+		PlayerPrefs.SetInt(Key("leftattack"), 0);
+		OpenSettings();
+		Assert.Equal("main_setting_music_off", Sprite("Music Part/music button"));
+		Assert.Equal("main_setting_sfx_on", Sprite("Sfx Part/sfx button"));
+		Assert.Equal("main_setting_operation1", Sprite("Operation Part/operation button"));
 	}
 
 	[Fact]

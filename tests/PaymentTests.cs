@@ -73,7 +73,7 @@ public class PaymentTests : GameTest, IDisposable
 	[InlineData(ChannelID.BaiduPay, "百度SDK", "10277", "WulingWang", ProductName.WulingWang, 28f, "102", 158f)]
 	[InlineData(ChannelID.BaiduMMPay, "MMSDK", "30000919441407", "MaxUpgrade", ProductName.MaxUpgrade, 12f, "103", 268f)]
 	[InlineData(ChannelID.BaseThree, "基地三网", "017", "ZhuangbBags", ProductName.ZhuangbBags, 18f, "104", 468f)]
-	[InlineData(ChannelID.Midas, "", "001", "", ProductName.GoldEggs01, 0f, "101", 0f)]
+	[InlineData(ChannelID.Midas, "", "001", "68枚金蛋", ProductName.GoldEggs01, 6f, "101", 68f)]
 	public void CatalogueOfEachChannel(ChannelID channel, string type, string code, string desc, ProductName product, float price, string eggs, float currency)
 	{
 		PayToolkit pay = PayToolkit.GetInstance();

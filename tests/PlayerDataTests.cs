@@ -68,12 +68,13 @@ public class PlayerDataTests : GameTest
 		GameData.LoadPlayerInfo();
 		Assert.Equal(50, GameData.GoldEggNum);
 		Assert.Equal(0, GameState.iCurrentCharacter);
-		Assert.Equal(40, GameData.ExpNum);	// not loaded by LoadPlayerInfo, as its comment says
+		Assert.Equal(0, GameData.ExpNum);
 		GameData.GoldEggNum = 6;
 		GameData.userId = first;
 		GameData.LoadPlayerInfo();
 		Assert.Equal(5, GameData.GoldEggNum);
 		Assert.Equal(2, GameState.iCurrentCharacter);
+		Assert.Equal(40, GameData.ExpNum);
 	}
 
 	[Fact]
@@ -155,6 +156,7 @@ public class PlayerDataTests : GameTest
 			PlayerPrefs.SetString(key, old);
 		PlayerPrefs.SetInt(GameData.storeKeyPrefix + "currentday", currentDay);
 		Assert.Equal(expected, GameData.GetDay());
+		Assert.Equal(expected == -1 ? currentDay : expected, PlayerPrefs.GetInt(GameData.storeKeyPrefix + "currentday", -9));
 		DateTime stored = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(key, "")));
 		Assert.Equal(expected != -1, (DateTime.Now - stored).TotalMinutes < 1);
 	}

@@ -141,6 +141,12 @@ public class ResultTests : GameTest
 		Assert.True(Shown("UI Root/Shop Panel V2(Clone)") && !Shown("GameGUI/failPanel"));
 		Click("Shop Panel V2(Clone)/Back Button");
 		Assert.True(Shown("GameGUI/failPanel") && !Shown("UI Root/Shop Panel V2(Clone)"));
+		// a draw in the shop: the screen comes back after the reward
+		Call("GameGUI", "OnUpgradeBtnClick");
+		EngineLoop.Run(0.1f);
+		Click("Shop Panel V2(Clone)/Choujiang");
+		Click("Reward Panel V2(Clone)/Button");
+		Assert.True(Shown("GameGUI/failPanel") && !Shown("UI Root/Shop Panel V2(Clone)"));
 
 		Call("GameGUI", "ShowLibao");
 		Assert.Equal("libao_" + LibaoAttribute.LIBAO_XINSHOU, Sprite("Libao Panel V2(Clone)/Libao"));

@@ -119,9 +119,6 @@ public class PayToolkit : PayFunc{
 		return type;
 	}
 
-	/// <summary>
-	/// Midas has no case here, so with the default channel this returns an empty string.
-	/// </summary>
 	public string GetProductDesc(string pointId){
 		string desc = string.Empty;
 		switch(channelID){
@@ -146,12 +143,12 @@ public class PayToolkit : PayFunc{
 		case AnyPaySDK.ChannelID.BaseThree:
 			desc = AnyPaySDK.BaseThreePay.GetInstance().GetProductDesc(pointId);
 			break;
+		case AnyPaySDK.ChannelID.Midas:
+			desc = AnyPaySDK.MidasPay.GetInstance().GetProductDesc(pointId);
+			break;
 		}
 		return desc;
 	}
-	/// <summary>
-	/// Midas has no case here, so with the default channel every price comes back as 0.
-	/// </summary>
 	public float GetProductPrice(ProductName pname){
 		float price = 0.0f;
 		switch(channelID){
@@ -176,13 +173,13 @@ public class PayToolkit : PayFunc{
 		case AnyPaySDK.ChannelID.BaseThree:
 			price = AnyPaySDK.BaseThreePay.GetInstance().GetProductPrice(pname);
 			break;
+		case AnyPaySDK.ChannelID.Midas:
+			price = AnyPaySDK.MidasPay.GetInstance().GetProductPrice(pname);
+			break;
 		}
 		return price;
 	}
 
-	/// <summary>
-	/// Midas has no case here, so with the default channel every amount comes back as 0.
-	/// </summary>
 	public float GetVirtualCurrency(string pointId){
 		float total = 0.0f;
 		switch(channelID){
@@ -206,6 +203,9 @@ public class PayToolkit : PayFunc{
 			break;
 		case AnyPaySDK.ChannelID.BaseThree:
 			total = AnyPaySDK.BaseThreePay.GetInstance().GetVirtualCurrency(pointId);
+			break;
+		case AnyPaySDK.ChannelID.Midas:
+			total = AnyPaySDK.MidasPay.GetInstance().GetVirtualCurrency(pointId);
 			break;
 		}
 		return total;
