@@ -1042,7 +1042,7 @@ public class PlatformGenerator : MonoBehaviour {
 			 	// The index advances per build call, and the call itself reads the current entry.
 			 	iCurrentTrunkIndex++;
 			}
-			if(iCurrentTrunkIndex >= iCurrentTrunkOrder.Length && runnerPosition.x > currentRightMost && !runner.GetComponent<Runner>().IsStated(RunnerState.Dead))
+			if(runnerPosition.x > currentRightMost && iCurrentTrunkIndex >= iCurrentTrunkOrder.Length && !runner.GetComponent<Runner>().IsStated(RunnerState.Dead))
 			{
 				CompleteCurrentScene();
 			}

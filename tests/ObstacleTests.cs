@@ -69,10 +69,13 @@ public class ObstacleTests : GameTest
 	}
 
 	[Fact]
-	public void LolipopTakenByRunnerGoesToWalletAndRunAndIsReported()
+	public void LolipopTakenByRunnerGoesToWalletAndRunWithTheCharactersBonusAndIsReported()
 	{
+		// zzx at level 1: 5% more lollipops (one more for each 20 of a run) and 5% more score.
+		GameState.iCurrentCharacter = 0;
+		GameData.LolipopPerGame = 19;
 		Lolipop lolipop = New("lolipop").AddComponent<Lolipop>();
-		int wallet = GameData.LolipopNum, perGame = GameData.LolipopPerGame;
+		int wallet = GameData.LolipopNum;
 		float gold = GameData.GoldSum;
 		string got = null;
 		GameEventManager.CoinEvent handler = (type, coin, count) => got = type + " " + coin.name + " " + count;
@@ -82,9 +85,9 @@ public class ObstacleTests : GameTest
 		Touch(lolipop, SpawnRunner());
 		GameEventManager.CollectCoin -= handler;
 		Assert.Equal(RewardItemAttribute.DT_REWARD_LOLIPOP + " lolipop 1", got);
-		Assert.Equal(wallet + 1, GameData.LolipopNum);
-		Assert.Equal(perGame + 1, GameData.LolipopPerGame);
-		Assert.Equal(gold + 100, GameData.GoldSum);
+		Assert.Equal(wallet + 2, GameData.LolipopNum);
+		Assert.Equal(20, GameData.LolipopPerGame);
+		Assert.Equal(gold + 105, GameData.GoldSum);
 		Assert.True(lolipop == null);
 	}
 

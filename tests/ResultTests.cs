@@ -200,29 +200,24 @@ public class ResultTests : GameTest
 		Click("Startgame Button");
 		EngineLoop.Run(4);
 		Assert.Equal("EndlessScene", EngineLoop.SceneName);
-		// The runner runs 30 units (moved as the engine's physics would) and takes a lollipop on the way.
-		GameObject runner = GameObject.FindWithTag(TagManager.Runner);
-		for (int i = 0; i < 30; i++)
-		{
-			runner.transform.position += new Vector3(1, 0, 0);
+		// The runner runs on by itself, takes the lollipops on its way and is hurt by what it does not
+		// jump or attack, until its life runs out.
+		for (int i = 0; i < 1800 && !Shown("GameGUI/rebornPanel"); i++)
 			EngineLoop.Frame();
-		}
-		Obj("lolipop").SendMessage("OnTriggerEnter", runner.GetComponent<Collider>());
-		EngineLoop.Run(50);
-		Assert.True(Shown("GameGUI/rebornPanel"));
 		Call("GameGUI", "OnRestartBtnClick");
 		EngineLoop.Run(0.2f);
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
-		Assert.Equal("100", Label("Result Panel/Score"));
-		Assert.Equal("300 m", Label("Result Panel/Distance"));
-		Assert.Equal("1", Label("Result Panel/Lolipop"));
+		// Four pieces with three lollipops each, 105 apiece for zzx.
+		Assert.Equal("1260", Label("Result Panel/Score"));
+		Assert.Equal("750 m", Label("Result Panel/Distance"));
+		Assert.Equal("12", Label("Result Panel/Lolipop"));
 		Click("Result Panel/Back Button");
 		Assert.Equal("MainScene", EngineLoop.SceneName);
 
 		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 		GameData.LoadPlayerInfo();
 		Assert.Equal(energy - 1, GameData.EnergyNum);
-		Assert.Equal(lolipops + 1, GameData.LolipopNum);
-		Assert.Equal(100, GameData.historyScore);
+		Assert.Equal(lolipops + 12, GameData.LolipopNum);
+		Assert.Equal(1260, GameData.historyScore);
 	}
 }

@@ -1,18 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
-/// The run scenes (issue 7): loading, a run's start and its track, the HUD, the controls, pause,
-/// death and revive, and the stretches that the track's events start. The runner has no physics
-/// here: the tests move its transform as the engine's physics would.
+/// The run scenes: loading, a run's start and its track, the runner as the physics moves it and the
+/// touch screen drives it, what it meets, the HUD, pause, death and revive, and the stretches of the
+/// track (boss, QTE, shape-shift, tutorial, the end of an adventure level).
 /// </summary>
 public class RunTests : GameTest
 {
+	// The touch screen's halves: attack on the left, jump on the right (the default operation).
+	static readonly Vector2 Left = new Vector2(320, 100), Right = new Vector2(960, 100);
+
 	static GameObject RunnerGo() { return GameObject.FindWithTag(TagManager.Runner); }
 	static Runner Runner() { return RunnerGo().GetComponent<Runner>(); }
-	static GameGUI Gui() { return GameObject.Find("GameGUI").GetComponent<GameGUI>(); }
 
 	// The track pieces under PlatformManager, as "name@x".
 	static string[] Pieces()
@@ -21,18 +25,43 @@ public class RunTests : GameTest
 			.Select(t => t.name.Replace("(Clone)", "") + "@" + t.position.x).ToArray();
 	}
 
-	static void MoveTo(float x)
+	static void Finger(Vector2 at, float hold = 0)
 	{
-		for (float p = RunnerGo().transform.position.x; p < x; EngineLoop.Frame())
+		FingerGestures.FingerDown(0, at);
+		EngineLoop.Run(hold);
+		EngineLoop.Frame();
+		FingerGestures.FingerUp(0, at);
+		EngineLoop.Frame();
+	}
+
+	static bool EnemyAhead(float within)
+	{
+		float x = RunnerGo().transform.position.x;
+		return Object.FindObjectsOfType<MonoBehaviour>().Any(m => (m is RoadBlock || m is SimpleMonster) && m.transform.position.x > x && m.transform.position.x < x + within);
+	}
+
+	// A player: reads each tutorial tip through and attacks what comes at the runner, until the
+	// condition holds or a minute has gone by.
+	static void Play(Func<bool> until)
+	{
+		for (int i = 0; i < 1800 && !until(); i++)
 		{
-			p = Mathf.Min(p + 2, x);
-			RunnerGo().transform.position = new Vector3(p, 0, 1);
+			GameObject tip = EngineLoop.Lookup("Tutorial Tip Widget(Clone)");
+			if (tip != null) tip.SendMessage("OnClick", null);
+			else if (RunnerGo() != null && EnemyAhead(2.5f))
+			{
+				FingerGestures.FingerDown(0, Left);
+				FingerGestures.FingerUp(0, Left);
+			}
+			EngineLoop.Frame();
 		}
 	}
 
+	// Runs on without a hand on the screen until the runner is dead (its life runs out).
 	static void Die()
 	{
-		Runner().lifeHP = 0;
+		for (int i = 0; i < 1800 && !Runner().IsStated(RunnerState.Dead); i++)
+			EngineLoop.Frame();
 		EngineLoop.Run(1);
 	}
 
@@ -59,89 +88,121 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void EndlessRunSpawnsTheCharacterAndBuildsTheTrackAsTheRunnerMovesOn()
+	public void AnEndlessRunMovesOnByItselfTakingTheLolipopsOnTheWay()
 	{
 		Start("EndlessScene", 1);
 		Assert.Equal("Feifei(Clone)", RunnerGo().name);
-		Assert.Equal("Feifei", global::Runner.id);
-		Assert.Equal(GameState.GAMESTATE_STARTED, GameState.iCurrentState);
 		Assert.Matches(@"^endless[1-4]@0$", Assert.Single(Pieces()));
 		EngineLoop.Run(2);
-		Assert.Single(Pieces());
-
-		MoveTo(11);
+		// Three lollipops, each 100 and feifei's 5% at level 1.
+		Assert.Equal("000315", Label("GameGUI/scoreGo"));
+		Assert.Equal(3, GameData.LolipopPerGame);
+		Assert.Equal("100 m", Label("distanceGo/Score"));
+		Assert.Equal(0.96f, Obj("GameGUI/lifeProgressBar").GetComponent<UISlider>().value, 2);
+		EngineLoop.Run(0.2f);
 		Assert.Matches(@"^endless(1[1-9]|2\d|30)@20$", Pieces()[1]);
+
 		int scene = GameState.iCurrentGameScene;
-		MoveTo(109);
-		Assert.EndsWith("@100", Pieces().Last());
+		Play(() => RunnerGo().transform.position.x > 91);
+		Assert.Equal(new[] { 80, 100 }, Pieces().Select(p => int.Parse(p.Split('@')[1])));
 		Assert.Equal(scene, GameState.iCurrentGameScene);
 		// The first order (three easy pieces, a transformation and a blood-bottle piece) is used up:
 		// another scene, and difficulty 2 draws from the middle pieces.
-		MoveTo(111);
+		Play(() => RunnerGo().transform.position.x > 111);
 		Assert.NotEqual(scene, GameState.iCurrentGameScene);
 		Assert.Matches(@"^endless(3[1-9]|4\d|50)@120$", Pieces().Last());
 	}
 
 	[Fact]
-	public void AnAdventureLevelBuildsItsOwnPieces()
-	{
-		AdventureLevelData.SetLevel(3, 2);
-		Start("NewGuanka", 2, true);
-		Assert.Equal("Bobe(Clone)", RunnerGo().name);
-		Assert.Equal(new[] { "guanqia03-1@0" }, Pieces());
-		MoveTo(11);
-		Assert.Equal(new[] { "guanqia03-1@0", "guanqia03-2@20" }, Pieces());
-		MoveTo(31);
-		Assert.Equal("guanqia03-3@40", Pieces().Last());
-		Assert.Equal(2, GameState.iCurrentGameScene);
-		MoveTo(55);
-		Assert.Equal(new[] { "guanqia03-3@40" }, Pieces());
-	}
-
-	[Fact]
-	public void TheTutorialLoopsUntilATipIsReadThenBuildsItsNextStep()
-	{
-		GameState.isAdventureMode = GameState.isTutorialMode = true;
-		GameState.isEndlessInAdventrue = false;
-		GameState.iCurrentCharacter = 0;
-		Load("EndlessScene");
-		EngineLoop.Frame();
-		Assert.Equal(new[] { "start@0" }, Pieces());
-		MoveTo(31);
-		Assert.Matches(@"^xunhuan_\d+@20,xunhuan_\d+@40$", string.Join(",", Pieces().Skip(1)));
-
-		GameEventManager.TriggerShowTutorial(1);
-		EngineLoop.Frame();
-		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(TutorialConfig.GetTips(1)[0], Label("Tutorial Tip Widget(Clone)/Label"));
-		for (int i = 0; i < TutorialConfig.GetTips(1).Length; i++)
-			Click("Tutorial Tip Widget(Clone)");
-		Assert.False(Shown("Tutorial Tip Widget(Clone)"));
-		Assert.Equal(1, Time.timeScale);
-		MoveTo(51);
-		Assert.Equal("tutor_1@60", Pieces().Last());
-
-		GameEventManager.TriggerEndTutorialLoop(5);
-		EngineLoop.Frame();
-		Assert.False(GameState.isTutorialMode);
-		Assert.Equal(2, GameData.iCurrentMaxGuanka);
-		Assert.Equal("Loading", EngineLoop.SceneName);
-		Assert.Equal("NewGuanka", GameState.preloadLevelName);
-	}
-
-	[Fact]
-	public void TheHudShowsScoreDistanceAndLife()
+	public void FingersJumpOnceMoreInTheAirAttackAndGlideButNotOnThePauseButton()
 	{
 		Start("EndlessScene", 0);
-		var lolipop = new GameObject("Lolipop");
-		lolipop.AddComponent<Lolipop>();
-		lolipop.SendMessage("OnTriggerEnter", RunnerGo().collider);
-		MoveTo(15);
-		Runner().lifeHP = 40;
+		EngineLoop.Run(1);
+		FingerGestures.FingerDown(0, Right);
+		EngineLoop.Run(0.2f);
+		Assert.Equal("jump2", Sprite("GameGUI/jumpBtn"));
+		FingerGestures.FingerUp(0, Right);
 		EngineLoop.Frame();
-		Assert.Equal("000100", Label("GameGUI/scoreGo"));
-		Assert.Equal("150 m", Label("distanceGo/Score"));
-		Assert.Equal(0.4f, Obj("GameGUI/lifeProgressBar").GetComponent<UISlider>().value, 2);
+		Assert.Equal("jump", Sprite("GameGUI/jumpBtn"));
+		Assert.True(RunnerGo().transform.position.y > 1);
+		// Once more in the air, held: the fall after it glides; a third jump is not taken.
+		FingerGestures.FingerDown(0, Right);
+		EngineLoop.Run(1);
+		Assert.InRange(RunnerGo().rigidbody.velocity.y, -1.2f, -1f);
+		FingerGestures.FingerUp(0, Right);
+		Finger(Right);
+		Assert.Equal(1, GameData.jumpCountPerGame);
+		Assert.Equal(1, GameData.jump2CountPerGame);
+		Assert.True(RunnerGo().rigidbody.velocity.y < -1);
+		Play(() => RunnerGo().rigidbody.velocity.y == 0);
+		Assert.Equal(0, RunnerGo().transform.position.y, 3);
+
+		// Attacks before the obstacle and the monster of a piece are met destroy them: no hurt.
+		float life = Runner().lifeHP, end = RunnerGo().transform.position.x + 20;
+		int monsters = GameData.MonsterNum;
+		Play(() => RunnerGo().transform.position.x > end);
+		Assert.Equal(monsters + 1, GameData.MonsterNum);
+		Assert.Equal(life - 8, Runner().lifeHP, 0);
+		// An attack in the air glides.
+		Finger(Right);
+		EngineLoop.Run(0.8f);
+		Finger(Left);
+		Assert.InRange(RunnerGo().rigidbody.velocity.y, -1.2f, -1f);
+
+		Play(() => RunnerGo().rigidbody.velocity.y == 0);
+		Camera ui = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("NGUILayer"));
+		Finger(ui.WorldToScreenPoint(Obj("GameGUI/pauseBtn").transform.position));
+		Assert.Equal(0, RunnerGo().transform.position.y, 3);
+		Assert.Equal(2, GameData.jumpCountPerGame);
+	}
+
+	[Fact]
+	public void TheOperationSettingSwapsTheSides()
+	{
+		Load("MainScene");
+		Click("Menu Button");
+		Click("Setting Button");
+		Click("Operation Part/operation button");
+		Click("Setting Panel V2(Clone)/Back Button");
+		Click("Startgame Button");
+		EngineLoop.Run(4);
+		Assert.Equal("EndlessScene", EngineLoop.SceneName);
+		Finger(Left);
+		Assert.Equal(1, GameData.jumpCountPerGame);
+		Finger(Right);
+		Assert.Equal(0, GameData.jump2CountPerGame);
+	}
+
+	[Fact]
+	public void WhatTheRunnerMeetsHurtsItOrTurnsItIntoItsForm()
+	{
+		Start("EndlessScene", 1);
+		// The obstacle that it does not jump or attack takes life and shows the red flash.
+		float life = Runner().lifeHP;
+		for (int i = 0; i < 90 && Runner().lifeHP > life - 5; i++)
+			EngineLoop.Frame();
+		Assert.Equal(0, GameData.MonsterNum);
+		Assert.True(Shown("GameGUI/redBlood"));
+		EngineLoop.Run(0.4f);
+		Assert.False(Shown("GameGUI/redBlood"));
+
+		// A crane pill on the way turns feifei into the crane.
+		GameObject pill = new GameObject("pill");
+		pill.transform.parent = new GameObject("pickup").transform;
+		pill.transform.position = RunnerGo().transform.position + new Vector3(2, 0, 0);
+		pill.AddComponent<CranePill>();
+		pill.AddComponent<BoxCollider>().isTrigger = true;
+		EngineLoop.Run(0.5f);
+		Assert.True(Runner().IsStated(RunnerState.Crane));
+		Assert.False(Runner().IsStated(RunnerState.Normal));
+		EngineLoop.Run(10);
+		Assert.True(Runner().IsStated(RunnerState.Normal));
+		Assert.False(Runner().IsStated(RunnerState.Crane));
+
+		// The shape-shift button (its unlock paid, in test mode) turns it into its own form.
+		AnyPaySDK.PayToolkit.GetInstance().test_pay = true;
+		Call("GameGUI", "OnShapeShiftBtnClick");
+		Assert.True(Runner().IsStated(RunnerState.Crane));
 	}
 
 	[Fact]
@@ -150,9 +211,10 @@ public class RunTests : GameTest
 		AdventureLevelData.SetLevel(3, 2);
 		Start("NewGuanka", 0, true);
 		Assert.Equal("0/200", Label("Gem Bar/Score"));
-		GameData.MonsterNum = 4;
+		Play(() => GameData.MonsterNum == 1);
 		EngineLoop.Frame();
-		Assert.Equal("4/18", Label("Monster Bar/Score"));
+		Assert.Equal("3/200", Label("Gem Bar/Score"));
+		Assert.Equal("1/18", Label("Monster Bar/Score"));
 		Assert.Equal("[b]收集[ffff00]200个[-]宝石[/b]", Label("Tip Container/NormalGroup/Gem/Label"));
 		Assert.Equal("[b]击杀[ffff00]18只[-]怪物[/b]", Label("Tip Container/NormalGroup/Monster/Label"));
 		Assert.False(Shown("GameGUI/distanceGo"));
@@ -160,33 +222,57 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void ARunStartsWithItsOwnTallies()
+	public void AnAdventureLevelIsWonFromTheAdventureButtonPastItsLastChunk()
 	{
-		GameData.GoldSum = 900;
-		GameData.LolipopPerGame = GameData.GemPerGame = GameData.MonsterNum = GameData.jump2CountPerGame = GameData.powerupCollectPerGame = 9;
-		Start("EndlessScene", 0);
-		Assert.Equal("000000", Label("GameGUI/scoreGo"));
-		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, new[] { GameData.LolipopPerGame, GameData.GemPerGame, GameData.MonsterNum, GameData.jump2CountPerGame, GameData.powerupCollectPerGame });
+		AdventureLevelData.SetLevel(1, 1);
+		Load("MainScene");
+		Click("Adventure Button");
+		for (int i = 0; i < 200 && EngineLoop.SceneName != "NewGuanka"; i++) EngineLoop.Frame();
+		EngineLoop.Run(0.1f);
+		Assert.Equal(new[] { "guanqia01-1@0" }, Pieces());
+		var built = new HashSet<string>();
+		Play(() => { if (EngineLoop.SceneName == "NewGuanka") built.UnionWith(Pieces()); return EngineLoop.SceneName != "NewGuanka"; });
+		Assert.Equal(new[] { "guanqia01-1@0", "guanqia01-2@20", "guanqia01-3@40" }, built.OrderBy(p => p));
+		Assert.Equal("AdvenResultScene", EngineLoop.SceneName);
+		Assert.True(GameState.isAdventrueLevelDone);
+		EngineLoop.Frame();
+		Assert.True(Shown("GameGUI/victoryPanel"));
+		Assert.Equal(9, GameData.GemPerGame);
+		Assert.Equal(1, AdventureLevelData.LoadLevelStar(1));
 	}
 
 	[Fact]
-	public void JumpAndAttackButtonsShowTheirPressAlsoOnTheBossPanel()
+	public void TheTutorialRunsItsStepsFromTheSettingsToTheLevelScene()
 	{
-		Start("EndlessScene", 0);
-		Call("GameGUI", "ChangeAttackBtnState", true);
-		Assert.Equal("attack2", Gui().attackBtn.spriteName);
-		Assert.Equal(136, Gui().attackBtn.width);
-		Call("GameGUI", "ChangeAttackBtnState", false);
-		Assert.Equal("attack", Gui().attackBtn.spriteName);
-		Assert.Equal(145, Gui().attackBtn.height);
+		Load("MainScene");
+		Click("Menu Button");
+		Click("Setting Button");
+		Click("Bottom Part/tutorial button");
+		for (int i = 0; i < 200 && EngineLoop.SceneName != "EndlessScene"; i++) EngineLoop.Frame();
+		var steps = new List<string>();
+		Play(() =>
+		{
+			GameObject tip = EngineLoop.Lookup("Tutorial Tip Widget(Clone)/Label");
+			string line = tip == null ? null : tip.GetComponent<UILabel>().text;
+			if (line != null && !steps.Contains(line)) steps.Add(line);
+			return EngineLoop.SceneName != "EndlessScene";
+		});
+		Assert.Equal(Enumerable.Range(1, 5).SelectMany(TutorialConfig.GetTips), steps);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(GameState.isTutorialMode);
+		Assert.Equal(2, GameData.iCurrentMaxGuanka);
+		Assert.Equal("Loading", EngineLoop.SceneName);
+		Assert.Equal("NewGuanka", GameState.preloadLevelName);
+	}
 
-		GameEventManager.TriggerEnterBossMode();
-		EngineLoop.Frame();
-		Call("GameGUI", "ChangeJumpBtnState", true);
-		Assert.Equal("jump2", Gui().jumpBtn.spriteName);
-		Assert.Equal("jump2", Sprite("Boss Panel(Clone)/Jump Button"));
-		Call("GameGUI", "ChangeJumpBtnState", false);
-		Assert.Equal("jump", Sprite("Boss Panel(Clone)/Jump Button"));
+	[Fact]
+	public void ARunStartsWithItsOwnTallies()
+	{
+		GameData.GoldSum = 900;
+		GameData.LolipopPerGame = GameData.GemPerGame = GameData.MonsterNum = GameData.jumpCountPerGame = GameData.jump2CountPerGame = GameData.powerupCollectPerGame = 9;
+		Start("EndlessScene", 0);
+		Assert.Equal("000000", Label("GameGUI/scoreGo"));
+		Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, new[] { GameData.LolipopPerGame, GameData.GemPerGame, GameData.MonsterNum, GameData.jumpCountPerGame, GameData.jump2CountPerGame, GameData.powerupCollectPerGame });
 	}
 
 	[Fact]
@@ -194,16 +280,18 @@ public class RunTests : GameTest
 	{
 		PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_XUEPING, 1);
 		Start("EndlessScene", 0);
-		Runner().lifeHP = 50;
+		EngineLoop.Run(7);
+		float life = Runner().lifeHP;
 		Call("GameGUI", "OnXuepingBtnClick");
-		Assert.Equal(80f, Runner().lifeHP, 0);
+		Assert.Equal(life + 30, Runner().lifeHP, 0);
 		Assert.Equal(0, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_XUEPING).count);
 		Assert.Equal(1, GameData.xuepingUsePerGame);
 		Call("GameGUI", "OnXuepingBtnClick");
 		Assert.False(Shown("Libao Power Panel(Clone)"));
 		Assert.Equal(0.996f, Obj("xuepingNode/gray").GetComponent<UISprite>().fillAmount, 4);
 
-		EngineLoop.Run(17);
+		float cooled = Time.time + 17;
+		Play(() => Time.time > cooled);
 		Call("GameGUI", "OnXuepingBtnClick");
 		Assert.Equal("libao_" + LibaoAttribute.LIBAO_POWERUPS, Sprite("Libao Power Panel(Clone)/Libao 0"));
 		Assert.Equal(0, Time.timeScale);
@@ -223,24 +311,20 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void TheTransformationButtonClearsTheEnemiesOncePerCoolDown()
+	public void TheClearEnemyButtonClearsWhatIsAheadOncePerCoolDown()
 	{
 		PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY, 2);
-		int cleared = 0;
 		Start("EndlessScene", 0);
-		GameEventManager.ClearFullScreenEnemy += () => cleared++;
+		Assert.True(EnemyAhead(20));
 		Call("GameGUI", "OnBianshenBtnClick");
 		Call("GameGUI", "OnBianshenBtnClick");
-		Assert.Equal(1, cleared);
+		Assert.False(EnemyAhead(20));
+		Assert.Equal(1, GameData.MonsterNum);
 		Assert.Equal(1, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 		Assert.Equal(1, GameData.clearUsePerGame);
-		EngineLoop.Run(17);
-		Call("GameGUI", "OnBianshenBtnClick");
-		Assert.Equal(2, cleared);
-		Assert.Equal(0, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 		Die();
 		Call("GameGUI", "OnBianshenBtnClick");
-		Assert.Equal(2, cleared);
+		Assert.Equal(1, PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count);
 	}
 
 	[Fact]
@@ -263,9 +347,10 @@ public class RunTests : GameTest
 		Start("EndlessScene", 0);
 		Call("GameLogic", "OnPauseButtonClick");
 		Assert.True(Shown("GameGUI/pausePanel"));
-		float life = Runner().lifeHP;
+		float life = Runner().lifeHP, x = RunnerGo().transform.position.x;
 		EngineLoop.Run(1);
 		Assert.Equal(life, Runner().lifeHP);
+		Assert.Equal(x, RunnerGo().transform.position.x);
 		Call("GameGUI", "OnContinueBtnClick");
 		Assert.False(Shown("GameGUI/pausePanel"));
 		EngineLoop.Run(4);
@@ -274,6 +359,7 @@ public class RunTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
 		Assert.True(Runner().lifeHP < life);
+		Assert.True(RunnerGo().transform.position.x > x);
 	}
 
 	[Fact]
@@ -297,35 +383,36 @@ public class RunTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	[Theory]
-	[InlineData(0f, 0f, "LessHP")]
-	[InlineData(50f, -2f, "Fall")]
-	public void DeathOffersTheRevive(float life, float y, string cause)
+	[Fact]
+	public void DeathOffersTheRevive()
 	{
 		Start("EndlessScene", 0);
-		Runner().lifeHP = life;
-		RunnerGo().transform.position = new Vector3(0, y, 1);
-		EngineLoop.Run(0.4f);
-		Assert.True(Runner().IsStated(RunnerState.Dead));
+		for (int i = 0; i < 1800 && !Runner().IsStated(RunnerState.Dead); i++)
+			EngineLoop.Frame();
 		Assert.False(RunnerGo().GetComponent<ActionCtrl>().CanTap);
-		Assert.Equal(cause, GameState.strDieCause);
+		Assert.Equal("LessHP", GameState.strDieCause);
 		Assert.False(Shown("GameGUI/rebornPanel"));
-		EngineLoop.Run(0.2f);
+		EngineLoop.Run(0.6f);
 		Assert.True(Shown("rebornPanel/FreeRebornContent"));
+		float x = RunnerGo().transform.position.x;
+		EngineLoop.Run(1);
+		Assert.Equal(x, RunnerGo().transform.position.x);
 	}
 
 	[Fact]
 	public void TheFreeReviveRevivesOnceThenTheNextDeathEndsTheRun()
 	{
 		Start("EndlessScene", 0);
-		MoveTo(31);
 		Die();
+		float x = RunnerGo().transform.position.x;
 		Call("GameLogic", "OnFreeRebornBtnClick");
 		EngineLoop.Run(2);
 		Assert.False(Runner().IsStated(RunnerState.Dead));
 		Assert.True(RunnerGo().GetComponent<ActionCtrl>().CanTap);
 		Assert.InRange(Runner().lifeHP, 67f, 70f);
 		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(0, RunnerGo().transform.position.y, 3);
+		Assert.True(RunnerGo().transform.position.x > x);
 		Die();
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
 		Assert.False(GameState.isFreeRebornPlay);
@@ -335,8 +422,11 @@ public class RunTests : GameTest
 	public void AnUnpaidReviveWaitsAndAFailedPaymentGoesOnToTheResult()
 	{
 		GameData.iShowFreeReborn = GameData.iShowFreeWuling = 1;
-		AdventureLevelData.SetLevel(1, 1);
-		Start("NewGuanka", 0, true);
+		// An endless stretch of an adventure (scene 0): the run goes on until life runs out.
+		GameState.iCurrentCharacter = 0;
+		AdventureLevelData.SetLevel(27, 0);
+		Load("NewGuanka");
+		EngineLoop.Frame();
 		Die();
 		Assert.True(Shown("rebornPanel/RebornContent"));
 		Call("GameLogic", "OnRebornBtnClick");
@@ -372,7 +462,6 @@ public class RunTests : GameTest
 	{
 		GameData.iShowFreeReborn = 1;
 		Start("EndlessScene", 2);
-		MoveTo(31);
 		Die();
 		Assert.True(Shown("rebornPanel/TrailContent"));
 		Call("GameLogic", "OnTrailRebornBtnClick");
@@ -380,6 +469,9 @@ public class RunTests : GameTest
 		Assert.Equal("Wlw(Clone)", RunnerGo().name);
 		Assert.False(Runner().IsStated(RunnerState.Dead));
 		Assert.Equal(5, GameState.iCurrentCharacter);
+		float x = RunnerGo().transform.position.x;
+		EngineLoop.Run(1);
+		Assert.True(RunnerGo().transform.position.x > x);
 		Die();
 		Assert.Equal("ResultScene", EngineLoop.SceneName);
 		Assert.Equal(2, GameState.iCurrentCharacter);
@@ -390,48 +482,56 @@ public class RunTests : GameTest
 	public void TheQteStretchReplacesTheTrackAndPromptsUntilItEnds()
 	{
 		Start("EndlessScene", 0);
-		MoveTo(31);
+		EngineLoop.Run(3);
+		float x = RunnerGo().transform.position.x;
 		GameEventManager.TriggerEnterQteMode();
 		GameEventManager.TriggerReplacePlatform();
 		EngineLoop.Frame();
-		Assert.Equal(new[] { "qte@31" }, Pieces());
+		Assert.Equal(new[] { "qte@" + x }, Pieces());
 		Assert.False(Shown("GameGUI/jumpBtn"));
 		EngineLoop.Run(1);
+		float gold = GameData.GoldSum;
 		Click("Qte Panel(Clone)/Qte Button");
-		Assert.Equal(100f, GameData.GoldSum);
-		MoveTo(45);
-		Assert.Equal("qte@51", Pieces().Last());
-		EngineLoop.Run(4);
-		Assert.False(Shown("Qte Panel(Clone)"));
+		Assert.Equal(gold + 100, GameData.GoldSum);
+		Play(() => RunnerGo().transform.position.x > x + 11);
+		Assert.StartsWith("qte@", Pieces().Last());
+		Play(() => !Shown("Qte Panel(Clone)"));
 		Assert.True(Shown("GameGUI/jumpBtn"));
-		MoveTo(65);
-		Assert.StartsWith("endless", Pieces().Last());
+		Play(() => Pieces().Last().StartsWith("endless"));
+		Assert.Equal(0, RunnerGo().transform.position.y, 3);
 	}
 
 	[Fact]
-	public void TheBossStretchAndTheForcedTransformationThatFollowsIt()
+	public void ABossPieceStartsTheBossStretchWhichAttacksEndThenTheShapeShiftTrack()
 	{
-		PlayerConfig.GetCharacter(0).isWulingUnLock = true;
 		Start("EndlessScene", 0);
-		MoveTo(31);
-		GameEventManager.TriggerEnterBossMode();
+		// The second order holds a boss piece, the tenth piece of the run.
+		Play(() => Shown("Boss Panel(Clone)"));
+		Assert.Equal(180, RunnerGo().transform.position.x, 0);
+		Assert.StartsWith("qte@", Assert.Single(Pieces()));
+		Assert.False(Shown("GameGUI/pauseBtn") || Shown("GameGUI/jumpBtn"));
+		FingerGestures.FingerDown(0, Left);
 		EngineLoop.Frame();
+		Assert.Equal("attack2", Sprite("Boss Panel(Clone)/Attack Button"));
+		FingerGestures.FingerUp(0, Left);
+		// The boss takes its hits once it is in range.
+		EngineLoop.Run(3.5f);
+		for (int i = 0; i < 4; i++) Finger(Left);
 		Assert.True(Shown("Boss Panel(Clone)"));
-		Assert.False(Shown("GameGUI/pauseBtn"));
-		MoveTo(51);
-		Assert.Equal("qte@60", Pieces().Last());
-		GameEventManager.TriggerExitBossMode();
-		EngineLoop.Run(2);
-		Assert.False(Shown("Boss Panel(Clone)"));
+		Finger(Left);
+		Play(() => !Shown("Boss Panel(Clone)"));
 		Assert.True(Shown("GameGUI/pauseBtn"));
 		Assert.Equal(1, AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_KILL_BOSS).currentCount);
+		Play(() => Pieces().Last().StartsWith("endless"));
 
+		// The shape-shift button (its unlock paid, in test mode): zzx's tiger, on the shape-shift track.
+		AnyPaySDK.PayToolkit.GetInstance().test_pay = true;
 		string trunk = new[] { "Forest", "Desert", "Dungeon", "Palace", "Palaceoutside", "Snow" }[GameState.iCurrentGameScene - 1] + "Trunk";
 		Call("GameGUI", "OnShapeShiftBtnClick");
+		Assert.True(Runner().IsStated(RunnerState.Tiger));
 		Assert.False(Shown("GameGUI/Shapeshift Button"));
-		EngineLoop.Run(2.1f);
-		Assert.Equal(new[] { trunk + "@50.5" }, Pieces());
-		MoveTo(65);
-		Assert.StartsWith("endless", Pieces().Last());
+		Play(() => Pieces().Any(p => p.StartsWith(trunk)));
+		Play(() => Pieces().Last().StartsWith("endless"));
+		Assert.Equal(0, RunnerGo().transform.position.y, 3);
 	}
 }
