@@ -628,11 +628,6 @@ namespace UnityEngine
 		const float gravity = 9.81f, skin = 0.05f;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static List<Collider> Colliders()
-		{
-			return Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
-		}
-
 		static bool Overlap(Bounds a, Bounds b, float slack)
 		{
 			return Math.Abs(a.center.x - b.center.x) <= (a.size.x + b.size.x) / 2 + slack
@@ -642,8 +637,9 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			List<Collider> all = Colliders();
-			List<Rigidbody> bodies = Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.comps.OfType<Rigidbody>()).Where(r => !r.isKinematic).ToList();
+			List<GameObject> live = Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList();
+			List<Collider> all = live.SelectMany(o => o.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
+			List<Rigidbody> bodies = live.SelectMany(o => o.comps.OfType<Rigidbody>()).Where(r => !r.isKinematic).ToList();
 			foreach (Rigidbody rb in bodies)
 			{
 				Vector3 v = rb.velocity;
@@ -676,12 +672,15 @@ namespace UnityEngine
 			var begun = new List<(Collider, Collider)>();
 			foreach (Rigidbody rb in bodies)
 				foreach (Collider a in all.Where(c => c.gameObject == rb.gameObject))
+				{
+					Bounds ab = a.bounds;
 					foreach (Collider b in all.Where(c => c.gameObject != rb.gameObject && !now.Contains((c, a))))
 					{
-						if (!Overlap(a.bounds, b.bounds, 1e-4f)) continue;
+						if (!Overlap(ab, b.bounds, 1e-4f)) continue;
 						now.Add((a, b));
 						if (!touching.Contains((a, b)) && !touching.Contains((b, a))) begun.Add((a, b));
 					}
+				}
 			touching = now;
 			foreach ((Collider a, Collider b) in begun)
 			{
