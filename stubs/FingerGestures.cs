@@ -19,7 +19,7 @@ public class FingerGestures
 
 	public static void FingerUp(int fingerIndex, Vector2 position)
 	{
-		Deliver(fingerIndex, position, "OnFingerUp", new FingerUpEvent { Position = position });
+		Deliver(fingerIndex, position, "OnFingerUp", new FingerUpEvent());
 	}
 
 	static void Deliver(int fingerIndex, Vector2 position, string message, object e)
@@ -37,5 +37,4 @@ public class FingerDownEvent
 
 public class FingerUpEvent
 {
-	public Vector2 Position;
 }
