@@ -123,6 +123,8 @@ public class AchievementPanelV2 : UIBasePanel
 				
 				item.transform.FindChild("Button").GetComponent<UIButton>().enabled = false;
 				item.transform.FindChild("Button").GetComponent<UISprite>().spriteName = "main_achieve_yilingqu";
+				// every tier is claimed: the button only shows it, a click pays nothing
+				UIEventListener.Get(buttonObj).onClick = null;
 				item.transform.FindChild("Doing").gameObject.SetActive(false);
 			}
 			else if(!achievement.IsSatisfied()) {
@@ -216,9 +218,8 @@ public class AchievementPanelV2 : UIBasePanel
 				}
 				else {
 					// A claimable task is renamed with a leading "A" so alphabetic sorting puts it
-					// ahead of "daily item" rows. The new name still contains "daily item",
-					// starting one character later, so the fixed offset of 11 in
-					// OnDailyTaskButtonClick gives the id for this "Adaily item" name only.
+					// ahead of "daily item" rows. OnDailyTaskButtonClick pays only rows named
+					// "Adaily item", and reads the id after that prefix's 11 characters.
 					item.name = "Adaily item" + taskIDs[i];
 					item.transform.FindChild("Button").GetComponent<UIButton>().enabled = true;
 					item.transform.FindChild("Button").GetComponent<UISprite>().spriteName = "main_achieve_btn_lingqu";
@@ -282,7 +283,7 @@ public class AchievementPanelV2 : UIBasePanel
 	{
 		string buttonName = button.transform.parent.gameObject.name;
 		
-		if(buttonName.Contains("daily item"))
+		if(buttonName.StartsWith("Adaily item"))
 		{
 			string strInt = buttonName.Substring(11);
 			Debug.Log("button " + strInt);

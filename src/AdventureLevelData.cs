@@ -96,8 +96,8 @@ public class AdventureLevelData
 	private static int[] level30JumpCount ={100,150,240};
 	private static int[] level31MagnetCount ={3,5,8};
 	/// <summary>
-	/// Compared against elapsed seconds from realtimeSinceStartup, even though the description text
-	/// says minutes.
+	/// Minutes, as the description text says; compared against the elapsed realtimeSinceStartup
+	/// seconds turned into minutes.
 	/// </summary>
 	private static int[] level32Time ={6,7,8};
 	/// <summary>
@@ -325,9 +325,9 @@ public class AdventureLevelData
 		}
 		else if(level==32)
 		{
-			//record the time
-			GameData.timeperAdventureGame =  Time.realtimeSinceStartup - GameData.timeperAdventureGame;
-			// The subtraction above overwrites the stored start time with the elapsed time, so
+			//record the time, in minutes
+			GameData.timeperAdventureGame =  (Time.realtimeSinceStartup - GameData.timeperAdventureGame) / 60;
+			// The line above overwrites the stored start time with the elapsed time, so
 			// calling this again for level 32 in the same run gives a wrong result.
 			if(GameData.timeperAdventureGame < level32Time[0])
 			{

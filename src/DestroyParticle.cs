@@ -51,8 +51,8 @@ public class DestroyParticle : MonoBehaviour
                     Destroy(gameObject);
                 } 
             }
-            // The count drops on every frame a system is dead, not once per system, so the object
-            // can go before all have finished.
+            // The systems still alive are counted anew each frame.
+            particleCount = particles.Length;
             foreach (ParticleSystem particle in particles)
             {
                 if (!particle.IsAlive())

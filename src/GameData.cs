@@ -494,9 +494,9 @@ public class GameData
 		{
 			string strLibaoSwitch = PlayerPrefs.GetString(storeKeyPrefix+"LibaoSwitch","1|1|1|1");
 			string[] s = strLibaoSwitch.Split('|');
-			// Here the loop runs over the split parts, so a stored string with more than four
-			// parts overflows the four-slot sLibaoToggle.
-			for(int i=0;i<s.Length;i++)
+			// Extra parts of a stored string (SetLibaoSetting saves it whole) are ignored, as
+			// SetLibaoSetting ignores them.
+			for(int i=0;i<s.Length && i<sLibaoToggle.Length;i++)
 			{
 				sLibaoToggle[i] = s[i];
 			}

@@ -430,8 +430,8 @@ public class GameGUI : MonoBehaviour
         {
             if (bianshenTime < coolTime)
             {
-                bianshenTime += Time.fixedDeltaTime;
-                bianshen_js_g.GetComponent<UISprite>().fillAmount -= Time.fixedDeltaTime / 10;
+                bianshenTime += Time.deltaTime;
+                bianshen_js_g.GetComponent<UISprite>().fillAmount -= Time.deltaTime / 10;
             }
             else
             {
@@ -458,8 +458,8 @@ public class GameGUI : MonoBehaviour
         {
             if (xuepingTime < coolTime)
             {
-                xuepingTime += Time.fixedDeltaTime;
-                xueping_js_g.GetComponent<UISprite>().fillAmount -= Time.fixedDeltaTime / 10;
+                xuepingTime += Time.deltaTime;
+                xueping_js_g.GetComponent<UISprite>().fillAmount -= Time.deltaTime / 10;
             }
             else
             {
@@ -642,9 +642,9 @@ public class GameGUI : MonoBehaviour
     private bool ShouldProcessTouch(int fingerIdx, Vector2 position)
     {
         bool filtered = false;
-        if (position.x >= rectPauseRect.xMin && position.x <= rectPauseRect.xMax && position.y <= rectPauseRect.yMax && position.y >= rectPauseRect.yMin &&
-            position.x >= rectBianshenRect.xMin && position.x <= rectBianshenRect.xMax && position.y <= rectBianshenRect.yMax && position.y >= rectBianshenRect.yMin &&
-            position.x >= rectXuepingRect.xMin && position.x <= rectXuepingRect.xMax && position.y <= rectXuepingRect.yMax && position.y >= rectXuepingRect.yMin)
+        if ((position.x >= rectPauseRect.xMin && position.x <= rectPauseRect.xMax && position.y <= rectPauseRect.yMax && position.y >= rectPauseRect.yMin) ||
+            (position.x >= rectBianshenRect.xMin && position.x <= rectBianshenRect.xMax && position.y <= rectBianshenRect.yMax && position.y >= rectBianshenRect.yMin) ||
+            (position.x >= rectXuepingRect.xMin && position.x <= rectXuepingRect.xMax && position.y <= rectXuepingRect.yMax && position.y >= rectXuepingRect.yMin))
         {
             filtered = true;
         }
@@ -1140,9 +1140,11 @@ public class GameGUI : MonoBehaviour
         parms.Prop("localRotation", new Vector3(0, 0, -135), false).Ease(EaseType.Linear).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(0.6f);
         HOTween.To(countdownOutBorder, 3f, parms);
 
+        parms = new TweenParms();
         parms.Prop("localRotation", new Vector3(0, 0, 180), false).Ease(EaseType.Linear).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(0.6f);
         HOTween.To(countdownInnerBorder, 3f, parms);
 
+        parms = new TweenParms();
         parms.Prop("localRotation", new Vector3(0, 0, -360 * 4), false).Ease(EaseType.Linear).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(0.6f);
         HOTween.To(countdownSaoguang, 3f, parms);
 

@@ -201,7 +201,7 @@ public class MainPanel : UIBasePanel
 		/////////////////////////////////////////////////
 		userInfoWidget = transform.FindChild("UserInfo Widget");
 		userName = userInfoWidget.FindChild("NickName");
-		int index = UnityEngine.Random.Range(0, 4);
+		int index = UnityEngine.Random.Range(0, 5);
 		userName.GetComponent<UILabel>().text = "昵称: "+nickNameStr[index];
 		userLevelProgress  = userInfoWidget.FindChild("Progress Bar");
 		userLevelLabel = userInfoWidget.FindChild("Level");

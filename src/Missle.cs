@@ -56,13 +56,13 @@ public class Missle : MonoBehaviour
 
     public void HandleDestroyBlock()
     {
-        // Destroy only takes effect at end of frame, so the collider is still readable below for
-        // placing the explosion.
-        collider.enabled = false;
+        // Destroy only takes effect at end of frame; the collider is disabled only once its bounds
+        // have placed the explosion, since a disabled collider has empty bounds.
         Destroy(gameObject);
 		
 		Transform particle = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 		particle.position = collider.bounds.center + new Vector3(0.0f, 0.1f, -collider.bounds.size.x*0.5f);
+        collider.enabled = false;
 
 		SoundManager.PlayExposionSound();
 

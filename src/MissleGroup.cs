@@ -46,7 +46,8 @@ public class MissleGroup : MonoBehaviour
 	
 	private void FindRunner()
 	{
-		PlatformGenerator platformGenerator = GameObject.FindWithTag(TagManager.PlatformManager).GetComponent<PlatformGenerator>();
+		GameObject platformManager = GameObject.FindWithTag(TagManager.PlatformManager);
+		PlatformGenerator platformGenerator = platformManager == null ? null : platformManager.GetComponent<PlatformGenerator>();
 		if (platformGenerator != null)
 		{
 			runner = platformGenerator.GetRunner().transform;

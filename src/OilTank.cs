@@ -26,12 +26,12 @@ public class OilTank : MonoBehaviour
 
     private void DestroyItself()
     {
-        // Disabled first so the runner does not hit it again during the 0.8 second delay.
-        collider.enabled = false;
-        
         Object boomObj = Resources.Load("Obstacles/baozha");
         GameObject boomIns = (GameObject)Instantiate(boomObj);
         boomIns.transform.position = collider.bounds.center + new Vector3(0.0f, 0.0f, -collider.bounds.size.x*0.5f);
+        // Disabled once its bounds have placed the explosion (a disabled collider has empty
+        // bounds), so the runner does not hit it again during the 0.8 second delay.
+        collider.enabled = false;
         boomObj = null;
 
         animation.Play(bomb.name);

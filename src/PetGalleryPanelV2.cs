@@ -359,8 +359,7 @@ public class PetGalleryPanelV2 : UIBasePanel
 		}
 		else
 		{
-			// The same lollipop message shows even when the missing currency is gold eggs.
-			ShowTipPopup("您的棒棒糖不足，请到商店购买。", 0);
+			ShowTipPopup(pet.upgradePriceType == ConsumeType.GOLDEGG ? "您的金蛋不足，请购买。" : "您的棒棒糖不足，请到商店购买。", 0);
 			return;
 		}
 		

@@ -133,10 +133,11 @@ public class PetPanelV2 : UIBasePanel
 	public void InitPetList()
 	{
 		UIGrid grid = petGrid.GetComponent<UIGrid>();
-		foreach(Transform child in petGrid.transform)
+		foreach(Transform child in grid.GetChildListEx())
 		{
-			// Destroy is deferred to frame end, so old children still count when the grid
-			// repositions in the same frame.
+			// Destroy is deferred to frame end, so old children are taken off the grid first,
+			// lest they count when the grid repositions in the same frame.
+			child.parent = null;
 			Destroy(child.gameObject);
 		}
 		

@@ -511,7 +511,7 @@ public class PlatformGenerator : MonoBehaviour {
 				child = null;
 
 			}
-			for (int i = 0; i < platformList.Count; i++)
+			for (int i = platformList.Count - 1; i >= 0; i--)
 			{
 				GameObject temp = platformList[i];
 				platformList.RemoveAt(i);
@@ -566,7 +566,7 @@ public class PlatformGenerator : MonoBehaviour {
 				child = null;
 
 			}
-			for (int i = 0; i < platformList.Count; i++)
+			for (int i = platformList.Count - 1; i >= 0; i--)
 			{
 				GameObject temp = platformList[i];
 				platformList.RemoveAt(i);

@@ -171,13 +171,15 @@ public class ResultAdventureSceneUI : MonoBehaviour
                 }
             }
             // The stars are saved before the animation starts, so leaving the scene early does not
-            // lose them.
-            AdventureLevelData.SaveLevelStar(AdventureLevelData.iCurrentLevel, iPlusLolipop);
+            // lose them. The level keeps its best, and the star achievement counts only the stars
+            // above it, so a replay counts no star twice.
+            int iSavedStar = Mathf.Max(0, AdventureLevelData.LoadLevelStar(AdventureLevelData.iCurrentLevel));
+            AdventureLevelData.SaveLevelStar(AdventureLevelData.iCurrentLevel, Mathf.Max(iSavedStar, iPlusLolipop));
             StartCoroutine(ShowVictoryPanel(iPlusLolipop));
 
             //评价所有关卡 评价3星关卡数量总数
             AchievementsAttribute starAchi = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_RATE_STARS);
-            starAchi.currentCount += iPlusLolipop;
+            starAchi.currentCount += Mathf.Max(0, iPlusLolipop - iSavedStar);
             starAchi.SaveAttribute();
 
 
@@ -822,7 +824,8 @@ public class ResultAdventureSceneUI : MonoBehaviour
         }
         int maxlevel = GameData.MaxGuanka;
         // Levels are grouped in blocks of 4, and each block uses the scene id at its place in this
-        // array. Example: level 9 gives index 8, so trunkIdx is 2 and the scene is 2.
+        // array, which starts again past its end. Example: level 9 gives index 8, so trunkIdx is 2
+        // and the scene is 2; level 25 gives trunkIdx 6 and the scene 1.
         int[] trunkids = { 1, 6, 2, 5, 3, 4 };
         int nextLevel = ++AdventureLevelData.iCurrentLevel;
 
@@ -837,7 +840,7 @@ public class ResultAdventureSceneUI : MonoBehaviour
 
         int index = nextLevel - 1;
         int trunkIdx = index / 4;
-        AdventureLevelData.SetLevel(nextLevel, trunkids[trunkIdx]);
+        AdventureLevelData.SetLevel(nextLevel, trunkids[trunkIdx % trunkids.Length]);
 
         SoundManager.PlaySfxClickButton();
 

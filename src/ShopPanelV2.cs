@@ -422,7 +422,7 @@ public class ShopPanelV2 : UIBasePanel {
 			energyTabBtn.GetComponent<UIButton>().enabled=true;
 			energyTabBtn.GetComponent<UISprite>().spriteName="shop_tab_energy_button_off";
 
-			libaoTabBtn.GetComponent<UISprite>().enabled=true;
+			libaoTabBtn.GetComponent<UIButton>().enabled=true;
 			libaoTabBtn.GetComponent<UISprite>().spriteName="shop_tab_libao_button_off";
 			
 			lolipopPanel.gameObject.SetActive(true);
@@ -445,7 +445,7 @@ public class ShopPanelV2 : UIBasePanel {
 			energyTabBtn.GetComponent<UIButton>().enabled=true;
 			energyTabBtn.GetComponent<UISprite>().spriteName="shop_tab_energy_button_off";
 
-			libaoTabBtn.GetComponent<UISprite>().enabled=true;
+			libaoTabBtn.GetComponent<UIButton>().enabled=true;
 			libaoTabBtn.GetComponent<UISprite>().spriteName="shop_tab_libao_button_off";
 			
 			lolipopPanel.gameObject.SetActive(false);
@@ -468,7 +468,7 @@ public class ShopPanelV2 : UIBasePanel {
 			energyTabBtn.GetComponent<UIButton>().enabled=false;
 			energyTabBtn.GetComponent<UISprite>().spriteName="shop_tab_energy_button_on";
 			
-			libaoTabBtn.GetComponent<UISprite>().enabled=true;
+			libaoTabBtn.GetComponent<UIButton>().enabled=true;
 			libaoTabBtn.GetComponent<UISprite>().spriteName="shop_tab_libao_button_off";
 			
 			lolipopPanel.gameObject.SetActive(false);
@@ -491,7 +491,7 @@ public class ShopPanelV2 : UIBasePanel {
 			energyTabBtn.GetComponent<UIButton>().enabled=true;
 			energyTabBtn.GetComponent<UISprite>().spriteName="shop_tab_energy_button_off";
 			
-			libaoTabBtn.GetComponent<UISprite>().enabled=true;
+			libaoTabBtn.GetComponent<UIButton>().enabled=false;
 			libaoTabBtn.GetComponent<UISprite>().spriteName="shop_tab_libao_button_on";
 			
 			lolipopPanel.gameObject.SetActive(false);

@@ -66,11 +66,11 @@ public class SimpleMonster : MonoBehaviour
 
     public void HandleDestroyBlock()
     {
-        // Collider is disabled but still read below, before the deferred destroy happens.
-        collider.enabled = false;
+        // Collider is read before it is disabled, since a disabled collider has empty bounds.
 		Destroy(gameObject);
 		Transform particle = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 		particle.position = collider.bounds.center + new Vector3(0.0f, 0.1f, -collider.bounds.size.x*0.5f);
+        collider.enabled = false;
 
 		SoundManager.PlayExposionSound();
     }

@@ -578,19 +578,20 @@ namespace UnityEngine
 	}
 
 	// A collider without a size of its own (a plain Collider, as rule 3 adds one) counts as a unit box
-	// around its object.
+	// around its object. A disabled collider, or one on an inactive object, has empty bounds.
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.LossyScale); } }
+		public Bounds bounds { get { return enabled && gameObject.activeInHierarchy ? Box : new Bounds(new Vector3(0, 0, 0), new Vector3(0, 0, 0)); } }
+		internal virtual Bounds Box { get { return new Bounds(transform.position, transform.LossyScale); } }
 	}
 
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 center = new Vector3(0, 0, 0);
 		public Vector3 size = new Vector3(1, 1, 1);
-		public override Bounds bounds
+		internal override Bounds Box
 		{
 			get
 			{
@@ -1338,6 +1339,7 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Max(0, Math.Min(1, t)); }
 		public static bool Approximately(float a, float b)

@@ -180,8 +180,8 @@ public class ObstacleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0f, false, 1f)]
-	[InlineData(0f, true, 1f)]
+	[InlineData(0f, false, 1.3f)]
+	[InlineData(0f, true, 1.3f)]
 	[InlineData(2f, false, 1.5f)]
 	public void DestroyParticleEndsEffectWhenItsParticlesEndOrAfterItsTime(float time, bool justDisactive, float end)
 	{
@@ -190,7 +190,12 @@ public class ObstacleTests : GameTest
 		effect.justDisactive = justDisactive;
 		effect.particles = new ParticleSystem[0];
 		New("sparks", default(Vector3), effect).AddComponent<ParticleSystem>();
-		EngineLoop.Run(end - 0.1f);
+		GameObject late = New("late sparks", default(Vector3), effect);
+		late.AddComponent<ParticleSystem>();
+		EngineLoop.Run(0.3f);
+		late.SetActive(false);
+		late.SetActive(true);	// restarted: it ends 0.3 s after the first
+		EngineLoop.Run(end - 0.4f);
 		Assert.True(effect != null && effect.gameObject.activeSelf);
 		EngineLoop.Run(0.2f);
 		Assert.Equal(justDisactive, effect != null);

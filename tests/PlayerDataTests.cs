@@ -207,6 +207,9 @@ public class PlayerDataTests : GameTest
 		GameData.sLibaoToggle[0] = "1";
 		GameData.LoadLibaoSetting();
 		Assert.Equal(new string[] { "0", "1", "1", "0" }, GameData.sLibaoToggle);
+		GameData.SetLibaoSetting("1|0|0|1|1");
+		GameData.LoadLibaoSetting();
+		Assert.Equal(new string[] { "1", "0", "0", "1" }, GameData.sLibaoToggle);
 	}
 
 	[Fact]
@@ -269,7 +272,7 @@ public class PlayerDataTests : GameTest
 			GameData.MonsterNum = level == 29 ? v : 0;
 			GameData.jumpCountPerGame = level == 30 ? v : 0;
 			GameData.magnetperGame = level == 31 ? v : 0;
-			GameData.timeperAdventureGame = Time.realtimeSinceStartup - v - 0.01f;
+			GameData.timeperAdventureGame = Time.realtimeSinceStartup - v * 60 - 0.01f;
 			GameState.isAdventrueLevelDone = i == 0;
 			Assert.Equal(stars[i], AdventureLevelData.GetEndlessAdventureStar(level));
 			Assert.Equal(i != 0, GameState.isAdventrueLevelDone);

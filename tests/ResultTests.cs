@@ -24,22 +24,23 @@ public class ResultTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, 0, 1)]
-	[InlineData(220, 0, 2)]
-	[InlineData(0, 8, 3)]
-	public void AdventureVictory_StarsFromTheGoals_SavedRewardedAndNextLevelFirstPassed(int gems, int monsters, int stars)
+	[InlineData(0, 0, 1, 4, 6)]
+	[InlineData(220, 0, 2, 4, 6)]
+	[InlineData(0, 8, 3, 4, 6)]
+	[InlineData(0, 0, 1, 24, 1)]
+	public void AdventureVictory_StarsFromTheGoals_SavedRewardedAndNextLevelFirstPassed(int gems, int monsters, int stars, int level, int nextScene)
 	{
 		RunEnds(gems, monsters);
-		AdventureEnds(4, true);
-		GameData.iCurrentMaxGuanka = 4;
+		AdventureEnds(level, true);
+		GameData.iCurrentMaxGuanka = level;
 		Load("AdvenResultScene");
 
-		Assert.Equal(stars, AdventureLevelData.LoadLevelStar(4));
+		Assert.Equal(stars, AdventureLevelData.LoadLevelStar(level));
 		Assert.Equal(stars, AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_RATE_STARS).currentCount);
 		Assert.True(Shown("GameGUI/victoryPanel") && !Shown("GameGUI/failPanel"));
 		// The buttons wait for the stars.
 		Call("GameGUI", "OnVsNextBtnClick");
-		Assert.Equal(4, AdventureLevelData.iCurrentLevel);
+		Assert.Equal(level, AdventureLevelData.iCurrentLevel);
 
 		// Each star lands with its burst and shakes the camera, which comes back to rest.
 		Transform camera = Obj("UI Root/Camera").transform;
@@ -58,9 +59,9 @@ public class ResultTests : GameTest
 		Assert.True(Shown("UI Root/Fanpai Panel(Clone)"));
 
 		Call("GameGUI", "OnVsNextBtnClick");
-		Assert.Equal(5, AdventureLevelData.iCurrentLevel);
-		Assert.Equal(6, AdventureLevelData.iCurrentScene);
-		Assert.Equal(5, PlayerPrefs.GetInt(GameData.storeKeyPrefix + "currentmaxguanka", 0));
+		Assert.Equal(level + 1, AdventureLevelData.iCurrentLevel);
+		Assert.Equal(nextScene, AdventureLevelData.iCurrentScene);
+		Assert.Equal(level + 1, PlayerPrefs.GetInt(GameData.storeKeyPrefix + "currentmaxguanka", 0));
 		EngineLoop.Run(0.4f);
 		Assert.Equal("Loading", EngineLoop.SceneName);
 		Assert.Equal("EndlessScene", GameState.preloadLevelName);

@@ -288,9 +288,9 @@ public class RunTests : GameTest
 		Assert.Equal(1, GameData.xuepingUsePerGame);
 		Call("GameGUI", "OnXuepingBtnClick");
 		Assert.False(Shown("Libao Power Panel(Clone)"));
-		Assert.Equal(0.996f, Obj("xuepingNode/gray").GetComponent<UISprite>().fillAmount, 4);
+		Assert.Equal(0.9933f, Obj("xuepingNode/gray").GetComponent<UISprite>().fillAmount, 4);
 
-		float cooled = Time.time + 17;
+		float cooled = Time.time + 10.1f;
 		Play(() => Time.time > cooled);
 		Call("GameGUI", "OnXuepingBtnClick");
 		Assert.Equal("libao_" + LibaoAttribute.LIBAO_POWERUPS, Sprite("Libao Power Panel(Clone)/Libao 0"));
