@@ -619,7 +619,8 @@ namespace UnityEngine
 
 	// Plain box physics, one step per FixedUpdate: a non-kinematic Rigidbody falls by gravity while
 	// useGravity, moves by its velocity (not along a frozen axis) and stands on the top of a solid
-	// (non-trigger) collider that it comes down onto; colliders are axis-aligned boxes (Collider.bounds).
+	// (non-trigger) collider that it comes down onto; colliders are axis-aligned boxes (Collider.Box, read
+	// without the enabled and active check of Collider.bounds, since only those colliders take part).
 	// Once the step is done, each pair of a body's collider and another collider that have begun to
 	// overlap or touch gets OnTriggerEnter (with the other collider) on the scripts of both when either
 	// is a trigger, else OnCollisionEnter (a Collision). Disabled colliders and inactive objects take no
@@ -651,12 +652,12 @@ namespace UnityEngine
 				Collider own = all.FirstOrDefault(c => c.gameObject == rb.gameObject && !c.isTrigger);
 				if (own != null && move.y <= 0)
 				{
-					Bounds b = own.bounds;
+					Bounds b = own.Box;
 					float bottom = b.center.y - b.size.y / 2;
 					b.center = b.center + new Vector3(move.x, 0, move.z);
 					foreach (Collider c in all.Where(c => !c.isTrigger && c.gameObject != rb.gameObject))
 					{
-						Bounds g = c.bounds;
+						Bounds g = c.Box;
 						float top = g.center.y + g.size.y / 2;
 						if (top <= bottom + skin && top >= bottom + move.y - skin && Overlap(b, new Bounds(new Vector3(g.center.x, b.center.y, g.center.z), g.size), -1e-4f))
 						{
@@ -674,10 +675,10 @@ namespace UnityEngine
 			foreach (Rigidbody rb in bodies)
 				foreach (Collider a in all.Where(c => c.gameObject == rb.gameObject))
 				{
-					Bounds ab = a.bounds;
+					Bounds ab = a.Box;
 					foreach (Collider b in all.Where(c => c.gameObject != rb.gameObject && !now.Contains((c, a))))
 					{
-						if (!Overlap(ab, b.bounds, 1e-4f)) continue;
+						if (!Overlap(ab, b.Box, 1e-4f)) continue;
 						now.Add((a, b));
 						if (!touching.Contains((a, b)) && !touching.Contains((b, a))) begun.Add((a, b));
 					}
