@@ -58,9 +58,9 @@ public class MissleGroup : MonoBehaviour
 	{
 		if (other.tag == TagManager.Runner)
 		{
-            // The warning banner and sound appear only when bShowWarning is false, and on every
-            // runner entry.
-            if (!bShowWarning)
+            // The warning banner and sound appear when bShowWarning is set, once, before the
+            // group's only volley.
+            if (bShowWarning && !bFired)
             {
                 GameObject uiRoot = GameObject.Find("UI Root");
                 GameObject warning = NGUITools.AddChild(uiRoot, (GameObject)Resources.Load("UI/wenzi/warning"));

@@ -595,6 +595,7 @@ public class PlatformGenerator : MonoBehaviour {
 			go.transform.position = position;
 			
 			currentRightMost = position.x + right.localPosition.x;
+			qteFirstPlatformPos = position;
 			iQteRoadCount = 0;
 			platformList.Add(go);	
 			iQteRoadCount++;
@@ -1214,10 +1215,10 @@ public class PlatformGenerator : MonoBehaviour {
 		currentRightMost = currentRightMost + (right.position.x - left.position.x);
 		platformList.Add(go);	
 		iQteRoadCount++;
-		// The count has already been incremented at this point. Starting from 0 or from the 1 set
-		// when the platforms are replaced, it is at least 1, so the else branch handles every
-		// piece built after that.
-		if(iQteRoadCount == 0)
+		// The count has already been incremented at this point: 1 is the first piece. After a
+		// replace, which builds the first piece and sets the count to 1, the else branch handles
+		// every piece built after it.
+		if(iQteRoadCount == 1)
 		{
 			qteBoxcollider = go.transform.FindChild("road1").GetComponent<BoxCollider>();
 			boxsize = qteBoxcollider.size;

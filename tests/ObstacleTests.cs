@@ -313,6 +313,7 @@ public class ObstacleTests : GameTest
 		group.misslemodes = new[] { Missle.MODE_LOW, Missle.MODE_HIGH, Missle.MODE_SHIGH };
 		group.interval = 0.5f;
 		group.moveSpeed = 2;
+		group.bShowWarning = true;
 		go.SetActive(true);
 		string log = Log(() => Touch(group, GameObject.FindWithTag(TagManager.Runner)));
 		Assert.Contains("play sfx_warning", log);
