@@ -336,7 +336,7 @@ public class AchievementPanelV2 : UIBasePanel
 		// to the achievement branch. Names must stay unique across these cases.
 		if(button.name.Equals(backBtn.name))
 		{
-			mainscene.ShowPanel(1, 4);
+			mainscene.ShowPanel(MainScene.PANEL_MAINMENU, MainSceneV2.PRE_PANEL);
 		}
 		else if(button.name.Equals(dailyPanelTopBar.name))
 		{
@@ -367,7 +367,7 @@ public class AchievementPanelV2 : UIBasePanel
 				AchievementsAttribute achievement = AchievementsConfig.GetAchievement(index);
 				
 				Gacha_Return reward = new Gacha_Return();
-				reward.gacha_type = 1;
+				reward.gacha_type = RewardItemAttribute.DT_REWARD_GOLD;
 				// The reward is read at the current level before the level is raised; raising it
 				// first would pay the next tier's price.
 				reward.gacha_value = achievement.price[achievement.level];
@@ -438,7 +438,7 @@ public class AchievementPanelV2 : UIBasePanel
 					foreach(AchievementsAttribute achieve in achievement)
 					{
 						Gacha_Return reward = new Gacha_Return();
-						reward.gacha_type = 1;
+						reward.gacha_type = RewardItemAttribute.DT_REWARD_GOLD;
 						reward.gacha_value = achieve.price[achieve.level];
 						
 						achieve.level++;

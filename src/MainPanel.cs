@@ -547,7 +547,7 @@ public class MainPanel : UIBasePanel
 		RewardPanelV2 rewardPanel = reward.GetComponent<RewardPanelV2>();
 		rewardPanel.AddData(ret1);
 		rewardPanel.AddData(ret2);
-		rewardPanel.UpdatePanel(1);	
+		rewardPanel.UpdatePanel(MainScene.PANEL_MAINMENU);	
 	}
 	
 	void OnButtonClick(GameObject button) {
@@ -902,13 +902,13 @@ public class MainPanel : UIBasePanel
 		if(bShowSecondMenu)
 			OnSecondMenuBtnClick();
 		
-		mainscene.ShowPanel(6, 4);
+		mainscene.ShowPanel(MainScene.PANEL_GACHA, MainSceneV2.PRE_PANEL);
 	}
 	
 	void OnWulingBtnClick() {
 		if(bShowSecondMenu)
 			OnSecondMenuBtnClick();
-		mainscene.ShowPanel(12,4);
+		mainscene.ShowPanel(12, MainSceneV2.PRE_PANEL);
 	}
 	
 	void OnSecondMenuBtnClick() {
@@ -919,19 +919,19 @@ public class MainPanel : UIBasePanel
 	void OnPetBtnClick() {
 		if(bShowSecondMenu)
 			OnSecondMenuBtnClick();
-		mainscene.ShowPanel(2,4);
+		mainscene.ShowPanel(MainScene.PANEL_PET, MainSceneV2.PRE_PANEL);
 	}
 	
 	void OnShopBtnClick() {
 		if(bShowSecondMenu)
 			OnSecondMenuBtnClick();
-		mainscene.ShowPanel(4, 4);
+		mainscene.ShowPanel(MainScene.PANEL_SHOP, MainSceneV2.PRE_PANEL);
 	}
 	
 	void OnTaskBtnClick() {
 		if(bShowSecondMenu)
 			OnSecondMenuBtnClick();
-		mainscene.ShowPanel(5,4);
+		mainscene.ShowPanel(5, MainSceneV2.PRE_PANEL);
 	}
 	
 	void OnAdventureBtnClick() {

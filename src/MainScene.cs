@@ -1,6 +1,6 @@
 /// <summary>
-/// Ids of the main scene's panels, as MainSceneV2.ShowPanel takes them; the panels also name
-/// some of them by number (1 main menu, 2 pets, 4 shop, 5 tasks, 6 gacha, 12 wuling).
+/// Ids of the main scene's panels, as MainSceneV2.ShowPanel takes them; the panels name the tasks
+/// (5) and wuling (12) panels by number.
 /// </summary>
 public class MainScene
 {

@@ -1355,7 +1355,7 @@ public class PlatformGenerator : MonoBehaviour {
 		{
 			iCurrentTrunkIndex = 0;
 			iCurrentDifficulty ++;
-			if(iCurrentDifficulty > 5) iCurrentDifficulty = 5;
+			if(iCurrentDifficulty > ENDLESS_DIFFICULTY_5) iCurrentDifficulty = ENDLESS_DIFFICULTY_5;
 			
 			// Random.Range with int arguments excludes the maximum, so this yields scenes 1 to 6.
 			int rand = UnityEngine.Random.Range(1,7);
@@ -1593,7 +1593,7 @@ public class PlatformGenerator : MonoBehaviour {
 
 
 	public void OnGameStartState() {
-		runner = GameObject.FindWithTag("runner");
+		runner = GameObject.FindWithTag(TagManager.Runner);
 		
 		if(runner != null)
 		{

@@ -1,7 +1,6 @@
 /// <summary>
 /// One reward: its kind and a count. For DT_REWARD_POWERUP and DT_REWARD_PET the count holds the
-/// power-up or pet id. The kinds are shared with DailyTaskAttribute and Gacha_Return.gacha_type;
-/// gold is 1, as AchievementPanelV2 writes it.
+/// power-up or pet id. The kinds are shared with DailyTaskAttribute and Gacha_Return.gacha_type.
 /// </summary>
 public class RewardItemAttribute
 {

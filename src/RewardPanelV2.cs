@@ -218,7 +218,7 @@ public class RewardPanelV2 : UIBasePanel
 
         // jump to prepanel
         if (mainscene != null)
-            mainscene.ShowPanel(iPrePanelId, 4);
+            mainscene.ShowPanel(iPrePanelId, MainSceneV2.PRE_PANEL);
 
         // The panel removes itself once claimed, so the same rewards cannot be granted twice from
         // this instance.

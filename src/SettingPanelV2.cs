@@ -62,7 +62,7 @@ public class SettingPanelV2 : UIBasePanel
         // Buttons are matched by object name, so each button under this panel needs a unique name.
         if (button.name.Equals(backBtn.name))
         {
-            mainscene.ShowPanel(1, 4);
+            mainscene.ShowPanel(MainScene.PANEL_MAINMENU, MainSceneV2.PRE_PANEL);
             GameObject.Destroy (gameObject);
         }
         else if(button.name.Equals(sfxBtn.name))
@@ -93,7 +93,7 @@ public class SettingPanelV2 : UIBasePanel
         }
         else if(button.name.Equals(choujiangBtn.name))
         {
-            mainscene.ShowPanel(6, 4);
+            mainscene.ShowPanel(MainScene.PANEL_GACHA, MainSceneV2.PRE_PANEL);
             GameObject.Destroy (gameObject);
         }
         else if(button.name.Equals(tutorialBtn.name)){

@@ -153,7 +153,7 @@ public class ShopPanelV2 : UIBasePanel {
 
 		if(button.name.Equals(backBtn.name)){//back button
 			if(mainscene!=null){
-				mainscene.ShowPanel(1,4);
+				mainscene.ShowPanel(MainScene.PANEL_MAINMENU, MainSceneV2.PRE_PANEL);
 			}
 			gameObject.SetActive(false);
 

@@ -71,7 +71,7 @@ public class UIBasePanel : MonoBehaviour
 			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
 			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
 			rp.AddData(r);
-			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():4);
+			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():MainScene.PANEL_SHOP);
 			
 		}else{
 			ShowTipPopup("您的金蛋不足，请购买。");
@@ -101,7 +101,7 @@ public class UIBasePanel : MonoBehaviour
 
 				rp.AddData(r);
 			}
-			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():4);
+			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():MainScene.PANEL_SHOP);
 
 		}else{
 			ShowTipPopup("您的金蛋不足，请购买。");
