@@ -21,7 +21,6 @@ public class Building : MonoBehaviour
     private int[] xbuiildingId = new int[] { 1, 2, 3, 4, 5, 6,7 };
 	void Start () 
 	{
-        int iCurID = 0;
         if (isThirdPartyBuilding)
         {
             // Ids are indices into the id table, drawn from 0 to length minus one without repeats.

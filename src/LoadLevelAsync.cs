@@ -79,11 +79,10 @@ public class LoadLevelAsync : MonoBehaviour
                 progressBar.value += Time.fixedDeltaTime;
                 int tt = (int)(progressBar.value * 100f);
                 tipProgress.text = "努力加载中..." + tt.ToString() + "%";
+                Vector3 pos = loadingFx.transform.localPosition;
                 // Maps 0–75% onto x from -493 to 446; at 40% the integer result is -493 + 37560/75
                 // = 7.
-                var _x = -493 + (939 * tt / 75);
-                Vector3 pos = loadingFx.transform.localPosition;
-                pos.x = _x;
+                pos.x = -493 + (939 * tt / 75);
                 loadingFx.transform.localPosition = pos;
                              
                 if (progressBar.value > 0.8f || Mathf.Approximately(progressBar.value, 0.8f))

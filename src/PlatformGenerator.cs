@@ -500,9 +500,9 @@ public class PlatformGenerator : MonoBehaviour {
 		iShapeShiftPlatformCount = 0;
 		if(platformList != null)
 		{
-			UnityEngine.Vector3 tempV3 = ((Component)UnityEngine.Camera.main).transform.localEulerAngles;
+			UnityEngine.Vector3 tempV3 = UnityEngine.Camera.main.transform.localEulerAngles;
 			tempV3.y = 0;
-			((Component)UnityEngine.Camera.main).transform.localEulerAngles = tempV3;
+			UnityEngine.Camera.main.transform.localEulerAngles = tempV3;
 			
 			for (int i = 0; i < this.transform.childCount; i++)
 			{
@@ -555,9 +555,9 @@ public class PlatformGenerator : MonoBehaviour {
 		{
 			// Camera yaw is reset to 0 before the track is rebuilt, so the new pieces line up with
 			// the view.
-			UnityEngine.Vector3 tempV3 = ((Component)UnityEngine.Camera.main).transform.localEulerAngles;
+			UnityEngine.Vector3 tempV3 = UnityEngine.Camera.main.transform.localEulerAngles;
 			tempV3.y = 0;
-			((Component)UnityEngine.Camera.main).transform.localEulerAngles = tempV3;
+			UnityEngine.Camera.main.transform.localEulerAngles = tempV3;
 			
 			for (int i = 0; i < this.transform.childCount; i++)
 			{
@@ -1248,7 +1248,7 @@ public class PlatformGenerator : MonoBehaviour {
 			// piece's length, in a direction that depends on whether road1 is turned 180 degrees
 			// around y.
 			boxsize.x = 30;
-			float s = ((Transform)formerRight).transform.localEulerAngles.y;
+			float s = formerRight.transform.localEulerAngles.y;
 			if (Mathf.Approximately(s, -180)) {
 				offset.x = (right.localPosition.x - left.localPosition.x) / 2;
 			}
@@ -1625,8 +1625,7 @@ public class PlatformGenerator : MonoBehaviour {
 			{
 				// Both branches build the same 1..6 sequence. The endless run starts in the first
 				// scene of that sequence.
-				int[] nSeq = MathUitl.BuildRandomSequence(1, 6);
-				iCurrentSceneOrder = nSeq;
+				iCurrentSceneOrder = MathUitl.BuildRandomSequence(1, 6);
 			}
 			else
 			{

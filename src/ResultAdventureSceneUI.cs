@@ -91,7 +91,7 @@ public class ResultAdventureSceneUI : MonoBehaviour
         {
             bHDresolution = false;
         }
-        float result = (float)GameData.GoldSum * 1f;
+        float result = GameData.GoldSum * 1f;
 
         // The cast drops any fraction of GoldSum.
         iScoreNum = (int)result;
@@ -750,9 +750,7 @@ public class ResultAdventureSceneUI : MonoBehaviour
     {
         yield return new WaitForSeconds(0.3f);
         // Retrying a failed level keeps the current level and scene.
-        int trunkId = AdventureLevelData.iCurrentLevel;
-
-        AdventureLevelData.SetLevel(trunkId, AdventureLevelData.iCurrentScene);
+        AdventureLevelData.SetLevel(AdventureLevelData.iCurrentLevel, AdventureLevelData.iCurrentScene);
 
         Application.LoadLevel("Loading");
         GameState.preloadLevelName = "NewGuanka";
@@ -771,8 +769,7 @@ public class ResultAdventureSceneUI : MonoBehaviour
         // this screen is destroyed.
         if (shopPanel == null)
         {
-            GameObject child = NGUITools.AddChild(uiRoot, (GameObject)Resources.Load("UI/MainsceneV2/Shop Panel V2"));
-            shopPanel = child.transform;
+            shopPanel = NGUITools.AddChild(uiRoot, (GameObject)Resources.Load("UI/MainsceneV2/Shop Panel V2")).transform;
             shopPanel.GetComponent<ShopPanelV2>().SetAdventResultUI(this);
         }
         else

@@ -190,7 +190,7 @@ public class ShopPanelV2 : UIBasePanel {
 
 				GameData.SavePropsInfo();
 				
-				TDGAUtils.GetInstance().OnPurchase("lolipop",(int)lolipopAmount,(int)price);
+				TDGAUtils.GetInstance().OnPurchase("lolipop",lolipopAmount,price);
 				UpdateTopbar();
 
 				LogClientConnect.GetInstance().LogBuy(8,lolipopAmount);
@@ -235,7 +235,7 @@ public class ShopPanelV2 : UIBasePanel {
 
 				GameData.SavePropsInfo();
 				
-				TDGAUtils.GetInstance().OnPurchase("energy",(int)energyAmount,(int)price);
+				TDGAUtils.GetInstance().OnPurchase("energy",energyAmount,price);
 				UpdateTopbar();
 
 				LogClientConnect.GetInstance().LogBuy(8,energyAmount);
@@ -299,17 +299,17 @@ public class ShopPanelV2 : UIBasePanel {
 				ach_lolipop.SaveAttribute();
 
 				if(pID==0){
-					PowerupItemAttribute piKJCC=(PowerupItemAttribute)PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_KAIJUCHONGCI);
+					PowerupItemAttribute piKJCC=PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_KAIJUCHONGCI);
 					int piKJCCCount=piKJCC.count+1;
 					PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_KAIJUCHONGCI,piKJCCCount);
 
 				}else if(pID==1){
-					PowerupItemAttribute piSWCC=(PowerupItemAttribute)PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
+					PowerupItemAttribute piSWCC=PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
 					int piSWCCCount=piSWCC.count+1;
 					PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI,piSWCCCount);
 
 				}else if(pID==2){
-					PowerupItemAttribute pi3=(PowerupItemAttribute)PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
+					PowerupItemAttribute pi3=PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
 					int pi3Count=pi3.count+1;
 					PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD,pi3Count);
 				}

@@ -68,7 +68,7 @@ public class UIBasePanel : MonoBehaviour
 			ach.currentCount+=50;
 			ach.SaveAttribute();
 
-			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
+			GameObject panel=NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
 			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
 			rp.AddData(r);
 			rp.UpdatePanel(mainscene!=null?mainscene.GetCurrentPanelID():MainScene.PANEL_SHOP);
@@ -89,7 +89,7 @@ public class UIBasePanel : MonoBehaviour
 			ach.currentCount+=450;
 			ach.SaveAttribute();
 
-			GameObject panel=(GameObject)NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
+			GameObject panel=NGUITools.AddChild(uiRoot,(GameObject)Resources.Load("UI/MainsceneV2/Reward Panel V2"));
 			RewardPanelV2 rp=panel.GetComponent<RewardPanelV2>();
 
 			for(int i=0;i<10;i++){//10 times

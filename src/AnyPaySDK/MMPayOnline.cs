@@ -65,8 +65,7 @@ public class MMPayOnline: PayFunc{
 		foreach(KeyValuePair<ProductName,ProductInfo> item in dict){
 			ProductInfo mmInfo = item.Value;
 			if(string.Compare(mmInfo.code,pointId) == 0){
-				ProductInfo mqInfo = item.Value;
-				return mqInfo.description;
+				return mmInfo.description;
 			}
 		}
 		return string.Empty;
