@@ -354,11 +354,11 @@ public class AchievementPanelV2 : UIBasePanel
 		{
 			Debug.Log("button" + button.name);
 			
-			GameObject obj = button.transform.parent.gameObject;
-			Debug.Log("button parent " + obj.name);
-			if(obj.name.Contains("achievement item"))
+			GameObject item = button.transform.parent.gameObject;
+			Debug.Log("button parent " + item.name);
+			if(item.name.Contains("achievement item"))
 			{
-				string strInt = obj.name.Substring(16);
+				string strInt = item.name.Substring(16);
 				Debug.Log("button " + strInt);
 
 

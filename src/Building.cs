@@ -92,8 +92,8 @@ public class Building : MonoBehaviour
         int[] res = new int[amount];
         for (int i = 0; i < amount; i++)
         {
-            bool rand = false;
-            while (!rand)
+            bool found = false;
+            while (!found)
             {
                 int rdn = Random.Range(min, max);
                 int k = 0;
@@ -106,7 +106,7 @@ public class Building : MonoBehaviour
                 if (k == i)
                 {
                     res[i] = rdn;
-                    rand = true;
+                    found = true;
                 }
             }
         }

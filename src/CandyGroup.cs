@@ -15,12 +15,12 @@ public class CandyGroup : MonoBehaviour
        GameEventManager.CollectCoin += HandleCollectCoin;
 	}
 
-    private void HandleCollectCoin(int type, GameObject obj,int i)
+    private void HandleCollectCoin(int type, GameObject coin,int count)
     {
         // Only coins under this group count, so other groups' pickups are ignored.
-        if (obj.transform.IsChildOf(this.transform))
+        if (coin.transform.IsChildOf(this.transform))
         {
-            currentcount += i;
+            currentcount += count;
             // Uses >= so the bonus fires again for every coin collected after the threshold is
             // reached.
             if (currentcount >= coincount)

@@ -12,7 +12,7 @@ public class FlyingItem : MonoBehaviour
     public float amplitude;
     public float omega; 
     private AnimationState fly;
-    private float s;
+    private float currentSpeed;
     private float t;
     // Use this for initialization
     void Start () 
@@ -44,8 +44,8 @@ public class FlyingItem : MonoBehaviour
             t += 0.35f * Time.deltaTime;
         }
 
-        s = Mathf.Lerp(speed,1.0f,t);
-        basePosition += Vector3.right * s * Time.deltaTime; 
+        currentSpeed = Mathf.Lerp(speed,1.0f,t);
+        basePosition += Vector3.right * currentSpeed * Time.deltaTime; 
         // Bob is added to basePosition rather than accumulated, so height stays bounded by
         // amplitude.
         transform.position = basePosition + Vector3.up * amplitude * Mathf.Sin(omega * Time.time);

@@ -486,8 +486,8 @@ public class GameGUI : MonoBehaviour
         }
         else
         {
-            int temp = Mathf.RoundToInt(GameData.distancePerGame) * 10;
-            distanceLabel.text = temp.ToString().PadLeft(3, '0') + " m";
+            int distance = Mathf.RoundToInt(GameData.distancePerGame) * 10;
+            distanceLabel.text = distance.ToString().PadLeft(3, '0') + " m";
 
             scoreUILabel.text = ((int)GameData.GoldSum).ToString().PadLeft(6, '0');
         }
@@ -1307,9 +1307,9 @@ public class GameGUI : MonoBehaviour
 
             return;
         }
-        int time = p.count - 1;
+        int count = p.count - 1;
 
-        PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY, time);
+        PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY, count);
 
         bInBianshenCD = true;
         bEnableBianshen = false;
@@ -1390,9 +1390,9 @@ public class GameGUI : MonoBehaviour
 
             return;
         }
-        int time = p.count - 1;
+        int count = p.count - 1;
         
-        PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_XUEPING, time);
+        PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_XUEPING, count);
 
         bInXuepingCD = true;
         bEnableXueping = false;

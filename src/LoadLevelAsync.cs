@@ -77,12 +77,12 @@ public class LoadLevelAsync : MonoBehaviour
             if (progressBar.value < async.progress || Mathf.Approximately(async.progress, 0.0f))
             {
                 progressBar.value += Time.fixedDeltaTime;
-                int tt = (int)(progressBar.value * 100f);
-                tipProgress.text = "努力加载中..." + tt.ToString() + "%";
+                int percent = (int)(progressBar.value * 100f);
+                tipProgress.text = "努力加载中..." + percent.ToString() + "%";
                 Vector3 pos = loadingFx.transform.localPosition;
                 // Maps 0–75% onto x from -493 to 446; at 40% the integer result is -493 + 37560/75
                 // = 7.
-                pos.x = -493 + (939 * tt / 75);
+                pos.x = -493 + (939 * percent / 75);
                 loadingFx.transform.localPosition = pos;
                              
                 if (progressBar.value > 0.8f || Mathf.Approximately(progressBar.value, 0.8f))
@@ -101,12 +101,12 @@ public class LoadLevelAsync : MonoBehaviour
 			while (!async.allowSceneActivation)
 			{
 				progressBar.value += delta;
-				int tt = (int)(progressBar.value * 100f);
-				tipProgress.text = "努力加载中..." + tt.ToString() + "%";
+				int percent = (int)(progressBar.value * 100f);
+				tipProgress.text = "努力加载中..." + percent.ToString() + "%";
 				if (progressBar.value > 0.9f || Mathf.Approximately(progressBar.value, 0.9f))
 				{
-					tt = (int)(progressBar.value * 100f);
-					tipProgress.text = "努力加载中..." + tt.ToString() + "%";
+					percent = (int)(progressBar.value * 100f);
+					tipProgress.text = "努力加载中..." + percent.ToString() + "%";
 					progressBar.value = 1.0f;
 					async.allowSceneActivation = true;
 				}

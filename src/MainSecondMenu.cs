@@ -55,16 +55,16 @@ public class MainSecondMenu : UIBasePanel
 		// Kill with no target stops every running HOTween tween, so reopening mid-animation
 		// restarts cleanly, and any other tween in the scene stops too.
 		Holoville.HOTween.HOTween.Kill();
-		float backDelay = 0.05f;
-		Holoville.HOTween.HOTween.To(bg, 0.4f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,backDelay));
-		float btnDelay = 0.2f;
+		float bgOvershoot = 0.05f;
+		Holoville.HOTween.HOTween.To(bg, 0.4f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,bgOvershoot));
+		float btnOvershoot = 0.2f;
 		// Start delays step by 0.05s from 0.15s, so the buttons pop in one after another behind
 		// the background.
-		Holoville.HOTween.HOTween.To(settingBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnDelay).Delay(0.15f));
-		Holoville.HOTween.HOTween.To(tousuBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnDelay).Delay(0.2f));
-		Holoville.HOTween.HOTween.To(feedbackBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnDelay).Delay(0.25f));
-		Holoville.HOTween.HOTween.To(helpBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnDelay).Delay(0.3f));
-		Holoville.HOTween.HOTween.To(aboutBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnDelay).Delay(0.35f));
+		Holoville.HOTween.HOTween.To(settingBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnOvershoot).Delay(0.15f));
+		Holoville.HOTween.HOTween.To(tousuBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnOvershoot).Delay(0.2f));
+		Holoville.HOTween.HOTween.To(feedbackBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnOvershoot).Delay(0.25f));
+		Holoville.HOTween.HOTween.To(helpBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnOvershoot).Delay(0.3f));
+		Holoville.HOTween.HOTween.To(aboutBtn, 0.35f, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1f,1f,1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack,btnOvershoot).Delay(0.35f));
 	}
 	
 	private void ResetToBegin()

@@ -613,12 +613,12 @@ public class PlatformGenerator : MonoBehaviour {
 	void HandleEnterQteMode() {
 		iPlatformType = PLATFORM_QTE;
 	}
-	void HandleEndTutorialLoop(int param)
+	void HandleEndTutorialLoop(int step)
 	{
 		
 		// Tutorial step 5 finishes the tutorial. Level 2 is unlocked if it was not already, and
 		// the level scene is loaded.
-		if(param == 5) // 5 is the max tutorial trunk
+		if(step == 5) // 5 is the max tutorial trunk
 		{
 			if(GameData.iCurrentMaxGuanka < 2)
 			{
@@ -1241,14 +1241,14 @@ public class PlatformGenerator : MonoBehaviour {
 				}
 			}
 			BoxCollider boxCollider = go.transform.FindChild("road1").GetComponent<BoxCollider>();
-			Transform formerRight = go.transform.FindChild("road1");
+			Transform road1 = go.transform.FindChild("road1");
 			boxsize = boxCollider.size;
 			offset  = boxCollider.center;
 			// The new road collider is fixed at 30 units wide. Its center then moves by half the
 			// piece's length, in a direction that depends on whether road1 is turned 180 degrees
 			// around y.
 			boxsize.x = 30;
-			float s = formerRight.transform.localEulerAngles.y;
+			float s = road1.transform.localEulerAngles.y;
 			if (Mathf.Approximately(s, -180)) {
 				offset.x = (right.localPosition.x - left.localPosition.x) / 2;
 			}
@@ -2276,7 +2276,7 @@ public class PlatformGenerator : MonoBehaviour {
 			int strLen = str.Length;
 			// Takes the text after "Trunk", so "DesertTrunk12-1" yields "12-1". Names handled here
 			// are expected to contain "Trunk".
-			string tempS = trunkName.Substring(trunkName.IndexOf(str) + strLen);
+			string trunkSuffix = trunkName.Substring(trunkName.IndexOf(str) + strLen);
 			
 			if (nextTrunkName != string.Empty)
 			{
@@ -2287,12 +2287,12 @@ public class PlatformGenerator : MonoBehaviour {
 				}
 				else
 				{
-					string tempS1 = nextTrunkName.Substring(nextTrunkName.IndexOf(str) + strLen);
+					string nextTrunkSuffix = nextTrunkName.Substring(nextTrunkName.IndexOf(str) + strLen);
 					
 					// Keeps the group number before the dash, so "12-1" gives "12".
-					string tempS3 = tempS.Substring(0, tempS.IndexOf("-"));
-					string tempS4 = tempS1.Substring(0, tempS1.IndexOf("-"));
-					if (tempS3 != tempS4)
+					string trunkGroup = trunkSuffix.Substring(0, trunkSuffix.IndexOf("-"));
+					string nextTrunkGroup = nextTrunkSuffix.Substring(0, nextTrunkSuffix.IndexOf("-"));
+					if (trunkGroup != nextTrunkGroup)
 					{
 						return true;
 					}

@@ -97,9 +97,9 @@ public partial class PreviewWidget : MonoBehaviour {
 		
 		// The prefab's own local position and scale are read before reparenting and written back
 		// after it, so the model keeps its authored placement under this widget.
-		Vector3 a = character.transform.localPosition;		
-		Vector3 b = character.transform.localScale;
-		Vector3 c = character.transform.localEulerAngles;
+		Vector3 localPos = character.transform.localPosition;		
+		Vector3 localScale = character.transform.localScale;
+		Vector3 localAngles = character.transform.localEulerAngles;
 		
 		character.transform.parent = transform;
 		// Hero 5 gets a fixed position and a side-on rotation instead of its prefab position;
@@ -107,13 +107,13 @@ public partial class PreviewWidget : MonoBehaviour {
 		if(GameState.iCurrentCharacter == 5)
 		{
 		    character.transform.localPosition = new Vector3(60,0,-300);
-		    character.transform.localScale = b;			
+		    character.transform.localScale = localScale;			
 			character.transform.localEulerAngles = new Vector3(0,-90,0);
 	    }
 		else
 		{
-		    character.transform.localPosition = a;
-		    character.transform.localScale = b;
+		    character.transform.localPosition = localPos;
+		    character.transform.localScale = localScale;
 	    }
 		
 		// Setting lastAnim lets Update begin the cycle on the next frame, because a clip that has

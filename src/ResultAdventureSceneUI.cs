@@ -100,13 +100,13 @@ public class ResultAdventureSceneUI : MonoBehaviour
 
         int starnum = 1;
 
-        int iPlusLolipop = Random.Range(1, 4);
-        iPlusLolipop = 1;
+        int iStar = Random.Range(1, 4);
+        iStar = 1;
         // From level 33 on, the star count comes from GetEndlessAdventureStar. Below 33 it starts
         // at 1 and is raised further down from this run's results.
         if (AdventureLevelData.iCurrentLevel >= 33)
         {
-            iPlusLolipop = AdventureLevelData.GetEndlessAdventureStar(AdventureLevelData.iCurrentLevel);
+            iStar = AdventureLevelData.GetEndlessAdventureStar(AdventureLevelData.iCurrentLevel);
         }
         // Double jumps are counted toward the achievement after every run, whether it was won or
         // lost.
@@ -119,28 +119,28 @@ public class ResultAdventureSceneUI : MonoBehaviour
         // Only a pet of level 2 or higher counts toward the two-pet daily task.
         if (curPet.level >= 2)
         {
-            DailyTaskAttribute item1 = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_USEPET2_PLAY);
-            if (item1 != null)
+            DailyTaskAttribute pet2Task = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_USEPET2_PLAY);
+            if (pet2Task != null)
             {
-                item1.currentCount += 1;
-                item1.SaveAttribute();
+                pet2Task.currentCount += 1;
+                pet2Task.SaveAttribute();
             }
         }
 
         //每日任务 一局游戏中吃了400+的钻石
-        DailyTaskAttribute item2 = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_400_GEM);
-        if (item2 != null)
+        DailyTaskAttribute gemTask = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_400_GEM);
+        if (gemTask != null)
         {
-            item2.currentCount += GameData.GemPerGame;
-            item2.SaveAttribute();
+            gemTask.currentCount += GameData.GemPerGame;
+            gemTask.SaveAttribute();
         }
 
         //每日任务 一局游戏中吃了6+符文
-        DailyTaskAttribute item3 = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_6_POWER);
-        if (item3 != null)
+        DailyTaskAttribute powerTask = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_6_POWER);
+        if (powerTask != null)
         {
-            item3.currentCount += GameData.powerupCollectPerGame;
-            item3.SaveAttribute();
+            powerTask.currentCount += GameData.powerupCollectPerGame;
+            powerTask.SaveAttribute();
         }
 
         if (GameState.isAdventrueLevelDone)
@@ -163,23 +163,23 @@ public class ResultAdventureSceneUI : MonoBehaviour
 
                 if (GameData.GemPerGame >= AdventureLevelData.levelStarReq[AdventureLevelData.iCurrentLevel - 1])
                 {
-                    iPlusLolipop = 2;
+                    iStar = 2;
                 }
                 if (GameData.MonsterNum >= AdventureLevelData.levelMonsterReq[AdventureLevelData.iCurrentLevel - 1])
                 {
-                    iPlusLolipop = 3;
+                    iStar = 3;
                 }
             }
             // The stars are saved before the animation starts, so leaving the scene early does not
             // lose them. The level keeps its best, and the star achievement counts only the stars
             // above it, so a replay counts no star twice.
             int iSavedStar = Mathf.Max(0, AdventureLevelData.LoadLevelStar(AdventureLevelData.iCurrentLevel));
-            AdventureLevelData.SaveLevelStar(AdventureLevelData.iCurrentLevel, Mathf.Max(iSavedStar, iPlusLolipop));
-            StartCoroutine(ShowVictoryPanel(iPlusLolipop));
+            AdventureLevelData.SaveLevelStar(AdventureLevelData.iCurrentLevel, Mathf.Max(iSavedStar, iStar));
+            StartCoroutine(ShowVictoryPanel(iStar));
 
             //评价所有关卡 评价3星关卡数量总数
             AchievementsAttribute starAchi = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_RATE_STARS);
-            starAchi.currentCount += Mathf.Max(0, iPlusLolipop - iSavedStar);
+            starAchi.currentCount += Mathf.Max(0, iStar - iSavedStar);
             starAchi.SaveAttribute();
 
 

@@ -176,10 +176,10 @@ public class ShopPanelV2 : UIBasePanel {
 			GameObject parentPanel=button.transform.parent.gameObject;
 			UILabel lolipopAmountLabel=parentPanel.transform.FindChild("Num").GetComponent<UILabel>();
 			UILabel priceLabel=button.transform.FindChild("Price").GetComponent<UILabel>();
-			string temp1=lolipopAmountLabel.text.Substring(3,lolipopAmountLabel.text.Length-7);//x 00
-			string temp2=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
-			int lolipopAmount=System.Convert.ToInt32(temp1);
-			int price=System.Convert.ToInt32(temp2);
+			string amountText=lolipopAmountLabel.text.Substring(3,lolipopAmountLabel.text.Length-7);//x 00
+			string priceText=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
+			int lolipopAmount=System.Convert.ToInt32(amountText);
+			int price=System.Convert.ToInt32(priceText);
 
 			//check if goldegg is enough
 			if(GameData.GoldEggNum>=price){
@@ -221,10 +221,10 @@ public class ShopPanelV2 : UIBasePanel {
 			GameObject parentPanel=button.transform.parent.gameObject;
 			UILabel energyAmountLabel=parentPanel.transform.FindChild("Num").GetComponent<UILabel>();
 			UILabel priceLabel=button.transform.FindChild("Price").GetComponent<UILabel>();
-			string temp1=energyAmountLabel.text.Substring(3,energyAmountLabel.text.Length-7);//x 00
-			string temp2=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
-			int energyAmount=System.Convert.ToInt32(temp1);
-			int price=System.Convert.ToInt32(temp2);
+			string amountText=energyAmountLabel.text.Substring(3,energyAmountLabel.text.Length-7);//x 00
+			string priceText=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
+			int energyAmount=System.Convert.ToInt32(amountText);
+			int price=System.Convert.ToInt32(priceText);
 
 			//check if goldegg is enough
 			if(GameData.GoldEggNum>=price){
@@ -283,10 +283,10 @@ public class ShopPanelV2 : UIBasePanel {
 			UILabel powerupAmountLabel=parentPanel.transform.FindChild("Num").GetComponent<UILabel>();
 			UILabel priceLabel=button.transform.FindChild("Price").GetComponent<UILabel>();
 			string powerIDstr=parentPanel.name.Substring(4,parentPanel.name.Length-4);
-			string temp1=powerupAmountLabel.text.Substring(3,powerupAmountLabel.text.Length-7);//x 00
-			string temp2=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
-			int powerupAmount=System.Convert.ToInt32(temp1);
-			int price=System.Convert.ToInt32(temp2);
+			string amountText=powerupAmountLabel.text.Substring(3,powerupAmountLabel.text.Length-7);//x 00
+			string priceText=priceLabel.text.Substring(3,priceLabel.text.Length-7);//x 00
+			int powerupAmount=System.Convert.ToInt32(amountText);
+			int price=System.Convert.ToInt32(priceText);
 			int pID=System.Convert.ToInt32(powerIDstr);
 
 			//check if lolipop is enough
