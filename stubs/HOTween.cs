@@ -63,7 +63,7 @@ namespace Holoville.HOTween
 		public TweenParms OnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
 	}
 
-	public abstract class ABSTween
+	public abstract class ABSTweenComponent
 	{
 		internal UpdateType updateType = HOTween.defUpdateType;
 		internal Action onComplete;
@@ -77,7 +77,7 @@ namespace Holoville.HOTween
 		public void Kill() { killed = true; }
 	}
 
-	public class Tweener : ABSTween
+	public class Tweener : ABSTweenComponent
 	{
 		Transform target;
 		TweenParms.PropData[] props;
@@ -192,7 +192,7 @@ namespace Holoville.HOTween
 	}
 
 	// Plays its tweens and intervals one after another once Play is called.
-	public class Sequence : ABSTween
+	public class Sequence : ABSTweenComponent
 	{
 		List<object> items = new List<object>();
 		int current;
@@ -269,7 +269,7 @@ namespace Holoville.HOTween
 	{
 		public static UpdateType defUpdateType = UpdateType.Update;
 
-		internal static List<ABSTween> running = new List<ABSTween>();
+		internal static List<ABSTweenComponent> running = new List<ABSTweenComponent>();
 		static HOTweenDriver driver;
 
 		public static Tweener To(Transform target, float duration, TweenParms parms)
@@ -279,7 +279,7 @@ namespace Holoville.HOTween
 			return t;
 		}
 
-		internal static void Add(ABSTween t)
+		internal static void Add(ABSTweenComponent t)
 		{
 			if (driver == null)
 			{
@@ -292,14 +292,14 @@ namespace Holoville.HOTween
 
 		public static void Kill()
 		{
-			foreach (ABSTween t in running)
+			foreach (ABSTweenComponent t in running)
 				t.killed = true;
 			running.Clear();
 		}
 
 		public static void Restart()
 		{
-			foreach (ABSTween t in running)
+			foreach (ABSTweenComponent t in running)
 				t.Restart();
 		}
 
@@ -311,7 +311,7 @@ namespace Holoville.HOTween
 		// Ends that tween at once (all when tweener is null).
 		public static void Complete(Tweener tweener)
 		{
-			foreach (ABSTween t in running.ToArray())
+			foreach (ABSTweenComponent t in running.ToArray())
 			{
 				if (t.killed || (tweener != null && t != tweener))
 					continue;
@@ -324,7 +324,7 @@ namespace Holoville.HOTween
 
 		internal static void Update(float scaledDt, float unscaledDt)
 		{
-			foreach (ABSTween t in running.ToArray())
+			foreach (ABSTweenComponent t in running.ToArray())
 			{
 				if (!t.killed && t.Step(t.updateType == UpdateType.TimeScaleIndependentUpdate ? unscaledDt : scaledDt))
 				{

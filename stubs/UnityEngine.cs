@@ -28,7 +28,7 @@
 // - Application.platform is a desktop platform (never Android or iPhone).
 // - Scripts loaded from a scene or prefab file, or added by rule 3, get what deserialising gives a
 //   script: public arrays and lists empty, public strings "".
-// Scene files and placeholders, as DESIGN.md "No scene or asset files" lays them down (rules 1-4):
+// Scene files and placeholders (rules 1-4):
 // 1. Application.LoadLevel(name) builds the scene from EngineLoop.ScenesFolder/<name>.txt, one object a
 //    line: `[!]PATH [TAG] @x,y,z: Script(field=value, ...), Other` (`!` = starts inactive; `@x,y,z` = local
 //    position; `field` may also be a settable property such as `enabled`; values are numbers, true/false,
