@@ -256,7 +256,7 @@ public class ActionCtrl : MonoBehaviour {
 			return;
 		}
 		int id;
-		if(piece.StartsWith("endless") && int.TryParse(piece.Substring(7), out id) && id >= 1101 && id <= 1109){
+		if(piece.StartsWith("endless") && int.TryParse(piece.Substring(7), out id) && id >= PlatformGenerator.endless_boss_min_id && id <= PlatformGenerator.endless_boss_max_id){
 			GameEventManager.TriggerReplaceBossPlatform();
 			GameEventManager.TriggerEnterBossMode();
 		}

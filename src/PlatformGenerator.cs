@@ -333,8 +333,8 @@ public class PlatformGenerator : MonoBehaviour {
 	static int endless_hard_trunk_min_id    = 51;
 	static int endless_hard_trunk_max_id    = 70;
 
-	static int endless_boss_min_id			= 1101;
-	static int endless_boss_max_id			= 1109;
+	public static int endless_boss_min_id			= 1101;
+	public static int endless_boss_max_id			= 1109;
 
 	static int endless_bianshen_min_id		= 1201;
 	static int endless_bianshen_max_id		= 1204;
